@@ -1,0 +1,42 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ButtonClickSound : MonoBehaviour
+{
+	private string ClickSound = "Button - Click";
+	[HideInInspector]
+	public bool enabled = true;
+
+	void Awake()
+	{
+		Button btn = GetComponent<Button>();
+		// A Button takes precedence. A Toggle plays the sound on every change, both on and off.
+		if(btn)
+		{
+			btn.onClick.AddListener(PlayOnCLick);
+		}
+		else
+		{
+			Toggle tgl = GetComponent<Toggle>();
+			if(tgl)
+			{
+				tgl.onValueChanged.AddListener(
+					(bool param) =>
+					{
+						PlayOnCLick();
+					}
+				);
+			}
+		}
+	}
+
+	private void PlayOnCLick()
+	{
+		// This flag gates both the sound and the vibration.
+		if(enabled)
+		{
+			AudioController.PlaySound(ClickSound);
+			Vibration.Vibrate(10);
+		}
+	}
+}

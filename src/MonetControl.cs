@@ -1,0 +1,185 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class MonetControl : MonoBehaviour
+{
+	public static MonetControl Instance;
+
+	[SerializeField]
+	private float timeMoveToInitPos;
+
+	private PlayGroundControl playGroundControl;
+
+	private PlatformsControl _platformScript;
+
+	private float _magnetPower;
+
+	private Transform pers;
+
+	private Transform initParent;
+
+	private Vector3 initLocalPos;
+
+	private Tween moveTween;
+
+	private bool initMoving;
+
+	private bool disableCHeck;
+
+	public PlatformsControl platformScript
+	{
+		get
+		{
+			return _platformScript;
+		}
+		set
+		{
+			_platformScript = value;
+		}
+	}
+
+	public float magnetPower
+	{
+		get
+		{
+			return _magnetPower;
+		}
+		set
+		{
+			_magnetPower = value;
+		}
+	}
+
+	private void Awake()
+	{
+		Instance = this;
+	}
+
+	private void Start()
+	{
+		playGroundControl = PlayGroundControl.Instance;
+		// MagnetPower is scaled to a per-step amount because MoveToPers reschedules itself once
+		// every fixed step.
+		_magnetPower = playGroundControl.MagnetPower * Time.fixedDeltaTime;
+	}
+
+	public void ReactionToCollision()
+	{
+		if (_platformScript != null)
+		{
+			_platformScript.RemoveBooster(base.gameObject);
+		}
+		base.gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// Parent and local position are captured on every enable so that InitCondition can tween the
+	/// coin back to where it was placed.
+	/// </summary>
+	private void OnEnable()
+	{
+		Instance = this;
+		disableCHeck = false;
+		initParent = base.transform.parent;
+		initLocalPos = base.transform.localPosition;
+	}
+
+	/// <summary>
+	/// Setting this flag makes any pending MoveToPers call stop instead of moving or returning
+	/// home.
+	/// </summary>
+	private void OnDisable()
+	{
+		disableCHeck = true;
+		pers = null;
+		if (initMoving)
+		{
+			TweenController.TweenKill(moveTween);
+		}
+		// At most one list entry is removed, because of the else-if.
+		if (playGroundControl.MonetCntrl.Contains(this))
+		{
+			playGroundControl.ActiveMonet.Remove(base.gameObject);
+			playGroundControl.MonetCntrl.Remove(this);
+		}
+		else if (playGroundControl.IsMoveMonetsControls.Contains(this))
+		{
+			playGroundControl.IsMoveMonetsControls.Remove(this);
+		}
+	}
+
+	private void InitCondition()
+	{
+		base.transform.parent = initParent;
+		initMoving = true;
+		moveTween = base.transform.DOLocalMove(initLocalPos, timeMoveToInitPos).OnComplete(delegate
+		{
+			initMoving = false;
+		});
+	}
+
+	public void StartMoveToPers(Transform persTransf)
+	{
+		pers = persTransf;
+		MoveToPers();
+	}
+
+	public void ChangeMoveTarget(Transform persTransf)
+	{
+		if (!(persTransf == null))
+		{
+			pers = persTransf;
+		}
+	}
+
+	/// <summary>
+	/// This is a self-rescheduling loop, once per fixed step. While paused it keeps rescheduling
+	/// without moving. At game end it stops and tweens back to its initial local position.
+	/// </summary>
+	private void MoveToPers()
+	{
+		if (!playGroundControl.IsEndGame && !disableCHeck)
+		{
+			if (pers != null && !playGroundControl.IsPause())
+			{
+				// The target is one unit above the runner's pivot, and the coin keeps its own z.
+				Vector3 b = new Vector3(pers.position.x, pers.position.y + 1f, base.transform.position.z);
+				base.transform.position = Vector3.Lerp(base.transform.position, b, SpeedCalculate());
+			}
+			Invoke("MoveToPers", Time.fixedDeltaTime);
+		}
+		else if (!disableCHeck)
+		{
+			InitCondition();
+		}
+	}
+
+	private float SpeedCalculate()
+	{
+		float num;
+		// The Lerp fraction is power divided by horizontal distance, so it grows as the coin
+		// closes in, and it is 1.8 times larger when the coin is left of the runner. For example,
+		// power 0.2 at distance 4 gives 0.05, or 0.09 when behind. At zero distance the float
+		// division gives infinity, which Lerp clamps to 1.
+		if (base.transform.position.x < pers.position.x)
+		{
+			num = _magnetPower / xInc() * 1.8f;
+		}
+		else
+		{
+			num = _magnetPower / xInc();
+		}
+		return num;
+	}
+
+	private float xInc()
+	{
+		float num = Mathf.Abs(base.transform.position.x - pers.position.x);
+		return num;
+	}
+
+	private void ResetInitMoving()
+	{
+		initMoving = false;
+	}
+}

@@ -1,0 +1,9 @@
+namespace OBTAVEL.Linker
+{
+    /// <summary>
+    /// Empty placeholder type.
+    /// </summary>
+    public class BundlesSettingsData
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace OBTAVEL.Linker
+{
+	/// <summary>
+	/// Component hidden from the Add Component menu.
+	/// </summary>
+	[AddComponentMenu("")]
+	public class LangButton : OBTAVEL.Localization.LangButton
+    {
+        public LinkerWarning lm;
+    }
+}

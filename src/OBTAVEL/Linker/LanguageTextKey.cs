@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace OBTAVEL.Linker
+{
+    /// <summary>
+    /// Component hidden from the Add Component menu.
+    /// </summary>
+    [AddComponentMenu("")]
+    public class LanguageTextKey : OBTAVEL.Localization.LanguageTextKey
+    {
+        public LinkerWarning lm;
+    }
+}

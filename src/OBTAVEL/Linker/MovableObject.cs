@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace OBTAVEL.Linker
+{
+    /// <summary>
+    /// Component hidden from the Add Component menu.
+    /// </summary>
+    [AddComponentMenu("")]
+    public class MovableObject : PromoPlugin.MovableObject
+    {
+    }
+}
