@@ -1,8 +1,5 @@
 using System;
-using BasicTools.ButtonInspector;
 using DG.Tweening;
-using Game.CaptainBridge;
-using Game.CaptainBridge.Tutorial;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

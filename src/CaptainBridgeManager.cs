@@ -1,4 +1,3 @@
-using Game.CaptainBridge;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -90,7 +89,7 @@ public class CaptainBridgeManager : MonoBehaviour
         adventureJournal.IsSwitchFromCaptainBridge = true;
         // The journal is set up after the screen fades to black, then JournalEnable runs as it
         // fades back in.
-        FadeCanvas.Instance.Fade(1, () => { AdventureJournalActive(journalGrade); });       
+        FadeCanvas.Instance.Fade(1, () => { AdventureJournalActive(journalGrade); }, true);       
     }
 
     private void JournalsTouchDisable()
@@ -117,7 +116,7 @@ public class CaptainBridgeManager : MonoBehaviour
 
     public void CaptainBridgeSwitch()
     {
-        FadeCanvas.Instance.Fade(1, CaptainBridgeActive);
+        FadeCanvas.Instance.Fade(1, CaptainBridgeActive, true);
         toCaptainBridgeButton.interactable = false;
         adventureJournal.StopSaing();
     }
@@ -131,7 +130,7 @@ public class CaptainBridgeManager : MonoBehaviour
         BordersActive(true);
         journalsOnBridge.SetActive(true);
         toCaptainBridgeButton.gameObject.SetActive(false);
-        FadeCanvas.Instance.Fade(0);
+        FadeCanvas.Instance.Fade(0, false);
     }
 
     private void BordersActive(bool active)
