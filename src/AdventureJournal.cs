@@ -3,6 +3,8 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using OBTAVEL;
+using OBTAVEL.Audio;
 
 public class AdventureJournal : MonoBehaviour 
 {

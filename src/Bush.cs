@@ -1,5 +1,6 @@
 using UnityEngine;
 using Spine.Unity;
+using OBTAVEL;
 
 public class Bush : StaticObstacle
 {

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using Spine;
 using Spine.Unity;
 using DG.Tweening;
+using OBTAVEL;
 
 public partial class ChestOnShop : MonoBehaviour
 {

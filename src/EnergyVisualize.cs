@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using OBTAVEL;
 
 /// <summary>
 /// Final-battle energy meter: hits fill it, a full meter wins, and a miss empties it and starts an

@@ -3,6 +3,8 @@ using DG.Tweening;
 using FenveFen;
 using UnityEngine;
 using UnityEngine.UI;
+using OBTAVEL;
+using OBTAVEL.Audio;
 
 /// <summary>
 /// Drives the boss battle: cut scene, start, hero deaths, fail or end-game menus, hyper ray and
@@ -70,7 +72,7 @@ public class FinalBattleManager : MonoBehaviour
     {
         if (LevelManager.Instance.SelectedLevel == LevelManager.Levels.Level_2 || LevelManager.Instance.SelectedLevel == LevelManager.Levels.Level_4)
         {
-            SceneLoader.Instance.ShowRateUsEnable(true);
+            RateMePlugin.RateMeOffer.ShowRateUsEnable(true);
         }
     }
     void OnDisable()
@@ -131,7 +133,7 @@ public class FinalBattleManager : MonoBehaviour
 
     void BannerSetPosition()
     {
-        ManagerGoogle.Instance.RefreshSmallBanner(AdsInterop.AdPosition.Bottom_Left, AdsInterop.AdSize.Standard_banner_320x50);
+        ManagerGoogle.Instance.RefreshSmallBanner(FenveFen.AdsInterop.AdPosition.Bottom_Left, FenveFen.AdsInterop.AdSize.Standard_banner_320x50);
     }
 
     void FonMusik()
@@ -274,7 +276,7 @@ public class FinalBattleManager : MonoBehaviour
         isFail = true;
 
         lives.MoveTo(line);
-        SceneLoader.Instance.ShowRateUsEnable(false);
+        RateMePlugin.RateMeOffer.ShowRateUsEnable(false);
         EnergyVisualize.Instance.Fail();
         monstersManager.StopMonsters();
         TimeManager.Instance.EndGame();

@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using Spine.Unity;
 using UnityEngine;
 using OBTAVEL_Tutorials;
+using OBTAVEL;
+using OBTAVEL.Audio;
 
 public class FinalBattleTutorialManager : MonoBehaviour
 {

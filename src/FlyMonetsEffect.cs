@@ -1,5 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
+using OBTAVEL;
 
 /// <summary>
 /// Plays the end-of-level reward: pooled coins, then any picked-up chests, fly from spawnPos to the

@@ -1,5 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
+using OBTAVEL;
 
 /// <summary>
 /// Flies a burst of pooled coins from spawnPos to movePos, enlarging the target until every coin

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
+using OBTAVEL;
 
 public class FlyMonster : DynamicObstacle
 {

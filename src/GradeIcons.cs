@@ -1,5 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
+using OBTAVEL;
 
 /// <summary>
 /// Moves every grade icon to one world Y height, either animated or at once.

@@ -2,6 +2,7 @@ using DG.Tweening;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
+using OBTAVEL;
 
 /// <summary>
 /// One lane's hero. Tapping it fires. The Spine "Fire" event spawns the bullet, and its death

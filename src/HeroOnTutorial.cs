@@ -1,6 +1,7 @@
 using UnityEngine;
 using Spine.Unity;
 using DG.Tweening;
+using OBTAVEL;
 
 /// <summary>
 /// Tutorial hero: a tap starts the IdleFire animation, and the Spine "Fire" event inside it spawns

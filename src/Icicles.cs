@@ -1,5 +1,6 @@
 using Spine.Unity;
 using UnityEngine;
+using OBTAVEL;
 
 /// <summary>
 /// Static obstacle shattered by contact or destroyed, with a booster spawned at its position.

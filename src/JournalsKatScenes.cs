@@ -2,6 +2,8 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;
+using OBTAVEL;
+using OBTAVEL.Audio;
 
 /// <summary>
 /// Narrated intro: steps through the journals one by one with camera moves, a video and a voice
@@ -153,7 +155,7 @@ public class JournalsKatScenes : MonoBehaviour
         }
         else
         {
-            videoController.NextVideo(movies[state]);
+            videoController.NextVideo(movies[state], false);
             state++;
         }
     }

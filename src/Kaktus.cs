@@ -1,5 +1,6 @@
 using Spine.Unity;
 using UnityEngine;
+using OBTAVEL;
 
 /// <summary>
 /// Cactus obstacle; destroying it spawns a booster near its upper right.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
+using OBTAVEL;
 
 /// <summary>
 /// Plays the intro cutscene as a chain of timed calls; each scene's delays are summed because every

@@ -1,5 +1,6 @@
 using Spine.Unity;
 using UnityEngine;
+using OBTAVEL;
 
 /// <summary>
 /// Light that shows, loops idle, then hides and turns off when its hide animation ends.

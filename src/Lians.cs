@@ -1,5 +1,6 @@
 using Spine.Unity;
 using UnityEngine;
+using OBTAVEL;
 
 /// <summary>
 /// Vine obstacle that drops when hit; destroying it spawns a booster.

@@ -3,6 +3,7 @@ using DG.Tweening;
 using Spine.Unity;
 using Spine;
 using FenveFen;
+using OBTAVEL;
 
 /// <summary>
 /// Скрипт отвечающий за анимацию на тайтле и кнопке запуска сцены

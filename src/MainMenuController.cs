@@ -1,4 +1,5 @@
 using UnityEngine;
+using OBTAVEL;
 
 public class MainMenuController : MonoBehaviour
 {
@@ -12,6 +13,7 @@ public class MainMenuController : MonoBehaviour
     private void Awake()
     {
         Instance = this;
+        MoneyInitializer.MoneyInit();
     }
     // Start is called before the first frame update
     void Start()

@@ -1,6 +1,8 @@
 using UnityEngine;
 using Spine.Unity;
 using Spine;
+using OBTAVEL;
+using OBTAVEL.Audio;
 
 public class MainMenuDog : MonoBehaviour
 {

@@ -1,5 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
+using OBTAVEL;
+using OBTAVEL.Audio;
 
 /// <summary>
 /// Скрипт отвечающий за звук на MainMenu

@@ -1,4 +1,5 @@
 using UnityEngine;
+using OBTAVEL;
 
 public class Minecart : StaticObstacle
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using Spine.Unity;
 using Spine;
 using DG.Tweening;
+using OBTAVEL;
 
 /// <summary>
 /// A lane enemy that walks left, is pushed right and stunned by hits, and grants energy per hit; it

@@ -1,6 +1,8 @@
 using UnityEngine;
 using DG.Tweening;
 using Spine.Unity;
+using OBTAVEL;
+using OBTAVEL.Audio;
 
 public class ObstacleOnTutorial : MonoBehaviour {
 

@@ -3,6 +3,8 @@ using UnityEngine;
 using DG.Tweening;
 using FenveFen;
 using UnityEngine.SceneManagement;
+using OBTAVEL;
+using OBTAVEL.Audio;
 
 
 /// <summary>
@@ -255,7 +257,7 @@ public class PlayGroundControl : MonoBehaviour
     {
         FonMusik();
 
-        SceneLoader.Instance.ShowRateUsEnable(false);
+        RateMePlugin.RateMeOffer.ShowRateUsEnable(false);
 
         SetLevelParams();
 
@@ -1039,7 +1041,7 @@ public class PlayGroundControl : MonoBehaviour
 
     public void GameEnd()
     {
-        SceneLoader.Instance.ShowRateUsEnable(false);
+        RateMePlugin.RateMeOffer.ShowRateUsEnable(false);
         levelManager.RunnerFailQuantity++;
         if (levelManager.FailQuantity < levelManager.MaxFailQuantity)
         {

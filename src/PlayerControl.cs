@@ -4,6 +4,7 @@ using System;
 using UnityEngine.SceneManagement;
 using Random = UnityEngine.Random;
 using DG.Tweening;
+using OBTAVEL;
 
 public class PlayerControl : MonoBehaviour
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 using Spine;
 using Spine.Unity;
+using OBTAVEL;
 
 /// <summary>
 /// Tutorial version of the player. isAttack also serves as a lock during the landing animation and

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using OBTAVEL;
 
 /// <summary>
 /// Persists the skin counters, unlocked lists and equipped looks for every hero in PlayerPrefs, and

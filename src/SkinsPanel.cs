@@ -1,6 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+using OBTAVEL;
 
 /// <summary>
 /// Carousel of the looks for the hero selected in the shop. Only one entry is meant to be active

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
+using OBTAVEL;
 
 /// <summary>
 /// Destructible obstacle whose Spine animation, collider and smoke effect are switched together for

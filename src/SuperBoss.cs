@@ -2,6 +2,7 @@ using UnityEngine;
 using Spine.Unity;
 using Spine;
 using DG.Tweening;
+using OBTAVEL;
 
 /// <summary>
 /// The end-of-battle boss: it switches between idle animations, then plays Hit, then Death, and

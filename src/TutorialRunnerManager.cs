@@ -4,6 +4,8 @@ using DG.Tweening;
 using UnityEngine.UI;
 using FenveFen;
 using OBTAVEL_Tutorials;
+using OBTAVEL;
+using OBTAVEL.Audio;
 
 /// <summary>
 /// Runs the guided tutorial run. Each step fires once, in list order, when the player passes the

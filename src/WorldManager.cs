@@ -392,7 +392,7 @@ public class WorldManager : MonoBehaviour
             PlatformsControl _platfCntrl = platforms[platformsTypeNmbr][i].GetComponent<PlatformsControl>();
             // On level One, fatal-pit platforms are left out of the pool entirely. levelManager is
             // assumed to be set here.
-            if (_platfCntrl.IsFatalPit && levelManager.SelectedLevel == LevelManager.Level.One) continue;
+            if (_platfCntrl.IsFatalPit && levelManager.SelectedLevel == LevelManager.Levels.Level_1) continue;
             needListPlatf.Add(platforms[platformsTypeNmbr][i]);
 
             platformsTypes.Add(_platfCntrl.FindType());
@@ -869,7 +869,7 @@ public class WorldManager : MonoBehaviour
 
             // Hanging obstacles only appear after the start layout, not after a fatal pit, only in
             // Jungle or Winter, and only above level One.
-            if ( platDiff <= hangingObstacleChance && isEndStartGener && !platformControls[platfIndex-1].IsFatalPit && worldType < LevelManager.WorldType.Desert && levelManager.SelectedLevel > LevelManager.Level.One)
+            if ( platDiff <= hangingObstacleChance && isEndStartGener && !platformControls[platfIndex-1].IsFatalPit && worldType < LevelManager.WorldType.Desert && levelManager.SelectedLevel > LevelManager.Levels.Level_1)
             {
                 SpawnHangingObst(platfParent, platfCntrl, hangingObstType);
             }

@@ -47,7 +47,7 @@ namespace GameAnalyticsSDK
         public override string ToString() => Status + " " + Progression + (Score.HasValue ? " score=" + Score.Value : "");
     }
 
-    public static class GameAnalytics
+    public static partial class GameAnalytics
     {
         /// <summary>Stand-in only: every progression event sent, oldest first.</summary>
         public static readonly List<GAProgressionEvent> RecordedEvents = new List<GAProgressionEvent>();

@@ -243,6 +243,7 @@ namespace UnityEngine
         public bool simulated = true;
         public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public void AddForce(Vector2 force) => velocity += force;
+        public Vector2 position => transform.position;
         public void MovePosition(Vector2 p) => transform.position = new Vector3(p.x, p.y, transform.position.z);
     }
 
