@@ -17,6 +17,8 @@ namespace Start
         static void MainMenu()
         {
             Common(mainCamera: true);
+            Add<ManagerGoogle>(Obj("ManagerGoogle"));
+            Add<SceneLoader>(Obj("SceneLoader"));
             Add<MainMenuController>(Obj("MainMenuController"), new { BackMusic = new[] { "MainMenuMusic" } });
             Add<EnderScene>(Obj("EnderScene"));
             Add<ChangeMusikVolumeForLanguage>(Obj("MusicVolume"), new { maxVolume = 0.6f, minVolume = 0.3f });

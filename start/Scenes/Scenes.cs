@@ -11,6 +11,12 @@ namespace Start
         public static void RegisterAll()
         {
             SceneManager.RegisterBuilder(nameof(global::Scenes.MainMenu), MainMenu);
+            SceneManager.RegisterBuilder(nameof(global::Scenes.LevelSelectScene), LevelSelectScene);
+            SceneManager.RegisterBuilder(nameof(global::Scenes.MainScene), MainScene);
+            SceneManager.RegisterBuilder(nameof(global::Scenes.RunnerTutorial), RunnerTutorial);
+            SceneManager.RegisterBuilder(nameof(global::Scenes.FinalBattle), FinalBattle);
+            SceneManager.RegisterBuilder(nameof(global::Scenes.FinalBattleTutorial), FinalBattleTutorial);
+            SceneManager.RegisterBuilder(nameof(global::Scenes.Shop), Shop);
         }
 
         /// <summary>What every scene file holds: its camera and the managers that keep themselves across
@@ -27,6 +33,7 @@ namespace Start
                 gunSkins = System.Enum.GetNames(typeof(SkinsManager.GunSkins)),
                 heroSkins = HeroTypes.Select(_ => new HeroSkin()).ToArray()
             });
+            LevelManagerObject();
             return camera;
         }
     }

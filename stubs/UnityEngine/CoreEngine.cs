@@ -39,6 +39,9 @@ namespace UnityEngine
         /// <summary>A fresh world: every object gone, time and stand-in state reset (tests).</summary>
         public static void Reset()
         {
+            InFrame = false;
+            foreach (GameObject g in objects.Where(o => !o.destroyed && o.transform.parent == null).ToList()) DestroyNow(g);
+            foreach (GameObject g in objects) g.destroyed = true;
             objects.Clear(); pendingDestroy.Clear(); invokes.Clear(); afterFrame.Clear();
             building = 0; fixedAccumulator = 0; ActiveSceneName = ""; InFrame = false;
             Time.Reset();

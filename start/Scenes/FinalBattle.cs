@@ -1,0 +1,14 @@
+// The FinalBattle scene as its scene file holds it.
+using UnityEngine;
+using static Start.Kit;
+
+namespace Start
+{
+    public static partial class Scenes
+    {
+        static void FinalBattle()
+        {
+            Common(mainCamera: true);
+        }
+    }
+}

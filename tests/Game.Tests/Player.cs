@@ -1,0 +1,29 @@
+using Start;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Game.Tests
+{
+    /// <summary>Plays the game as the start runs it: a fresh world, the first scene, typed commands.</summary>
+    static class Player
+    {
+        /// <summary>A fresh install (PlayerPrefs empty, in memory) started from the main menu.</summary>
+        public static void StartGame()
+        {
+            Engine.Reset();
+            PlayerPrefs.FilePath = null;
+            PlayerPrefs.DeleteAll();
+            Program.Boot();
+        }
+
+        /// <summary>Opens a scene as the game would load it after the main menu (the kept managers stay).</summary>
+        public static void Open(global::Scenes scene)
+        {
+            SceneManager.LoadScene(scene.ToString());
+            Engine.Frame();
+        }
+
+        public static string Do(string command) => Driver.Run(command);
+        public static string Scene => SceneManager.GetActiveScene().name;
+    }
+}
