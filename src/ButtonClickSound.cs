@@ -37,7 +37,8 @@ public class ButtonClickSound : MonoBehaviour
 		if(enabled)
 		{
 			AudioController.PlaySound(ClickSound);
-			Vibration.Vibrate(10);
+			if(GameSettings.IsVibroEnabled())
+				Vibration.Vibrate(10);
 		}
 	}
 }

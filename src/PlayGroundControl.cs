@@ -402,12 +402,13 @@ public class PlayGroundControl : MonoBehaviour
     void Pause()
     {
         isPause = true;
+        if (OnPause != null) OnPause();
     }
 
     void Play()
     {
         isPause = false;
-
+        if (OnPlay != null) OnPlay();
     }
 
     public bool IsPause()

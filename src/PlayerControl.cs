@@ -331,6 +331,7 @@ public class PlayerControl : MonoBehaviour
     private void Pause()
     {
         isPause = true;
+        defaultAnimationTimeScale = playerAnimation.state.TimeScale;
         playerAnimation.state.TimeScale = 0f;
     }
 

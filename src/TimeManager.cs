@@ -34,9 +34,9 @@ public class TimeManager : MonoBehaviour {
         if (LevelManager.Instance != null) {
             time = LevelManager.Instance.PassageTime;
             textTime.text = time.ToString("0.00");
-            // Best times are stored per level under "bestTime" plus the level number; 0 means no
+            // Best times are stored per level and grade, under LevelManager's key; 0 means no
             // record yet.
-            bestTime = PlayerPrefs.GetFloat("bestTime" + LevelManager.Instance.SelectedLevel.ToString(), 0);
+            bestTime = PlayerPrefs.GetFloat("bestTime_" + LevelManager.Instance.SelectedLevel.ToString() + "_Grade_" + LevelManager.Instance.SelectJournalGrade.ToString(), 0);
             SetStartBestTime();
         }
     }

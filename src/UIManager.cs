@@ -74,9 +74,15 @@ public class UIManager : MonoBehaviour {
     }
 
     private void Subscribe() {
+        PauseManagerMy.OnButtonPress += PauseButtonPress;
     }
 
     private void UnSubscribe() {
+        PauseManagerMy.OnButtonPress -= PauseButtonPress;
+    }
+
+    private void PauseButtonPress(PauseManagerMy.ButtonType type) {
+        PauseCHeck(type == PauseManagerMy.ButtonType.Pause);
     }
 
     private void PauseCHeck(bool pause) {
@@ -103,11 +109,11 @@ public class UIManager : MonoBehaviour {
     }
 
     private void PauseStart() {
-        
+        Pause();
     }
 
     private void PlayGame() {
-        
+        Play();
     }
 
     public void RewardedVideoShow() {

@@ -74,7 +74,7 @@ public class VisualizerBoosters : MonoBehaviour
         PlayGroundControl.EndGame += Fail;
     }
 
-    void OnDissable()
+    void OnDisable()
     {
         PlayGroundControl.OnPause -= Pause;
         PlayGroundControl.OnPlay -= Play;

@@ -103,6 +103,13 @@ namespace Start
             List<string> touchable = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && c.GetComponents<MonoBehaviour>().Length > 0 && Tappable.Contains(c.name))
                 .Select(c => c.name).Distinct().ToList();
             if (touchable.Count > 0) sb.AppendLine("touchable: " + string.Join(", ", touchable));
+            List<string> sounds = Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.clip != null)
+                .Select(a => a.clip.name + (a.mute ? " (muted)" : "")).ToList();
+            if (sounds.Count > 0) sb.AppendLine("playing: " + string.Join(", ", sounds));
+            List<string> moving = Object.FindObjectsOfType<Spine.Unity.SkeletonAnimation>().Where(a => a.isActiveAndEnabled && a.state != null)
+                .Select(a => a.name + ":" + string.Join("+", Enumerable.Range(0, 4).Select(i => a.state.GetCurrent(i)?.Animation.Name).Where(n => n != null)))
+                .Where(n => !n.EndsWith(":")).ToList();
+            if (moving.Count > 0) sb.AppendLine("animating: " + string.Join(", ", moving));
             sb.Append("money: " + PlayerPrefs.GetInt("HaveMoney"));
             return sb.ToString();
         }

@@ -17,7 +17,9 @@ namespace Start
         static void MainMenu()
         {
             Common(mainCamera: true);
-            Add<ManagerGoogle>(Obj("ManagerGoogle"));
+            GameObject ads = Obj("ManagerGoogle");
+            Add<NoDestroyOnLoad>(ads);
+            Add<ManagerGoogle>(ads);
             Add<SceneLoader>(Obj("SceneLoader"));
             Add<MainMenuController>(Obj("MainMenuController"), new { BackMusic = new[] { "MainMenuMusic" } });
             Add<EnderScene>(Obj("EnderScene"));
@@ -39,7 +41,7 @@ namespace Start
                 buttonAnimationTime = 0.5f, gameScene = global::Scenes.LevelSelectScene
             });
             play.onClick.AddListener(menu.Tap);
-            SettingsToggles(canvas.transform);
+            SettingsDialog(canvas.transform);
 
             // The chase: a hero runs after a monster from the left edge to the right.
             Transform from = Obj("ChaseStart", null, -14, -3).transform, to = Obj("ChaseEnd", null, 14, -3).transform;
@@ -70,16 +72,25 @@ namespace Start
             });
         }
 
-        /// <summary>The sound and vibration toggles (the music one hides itself, as AudioToggle says).</summary>
-        static void SettingsToggles(Transform parent)
+        /// <summary>The settings dialog: the sound and vibration toggles (the music one hides itself, as
+        /// AudioToggle says) on a panel over a blocker; the Settings button shows both, as the scene's
+        /// listeners would.</summary>
+        static void SettingsDialog(Transform parent)
         {
+            GameObject dialog = UI("SettingsDialog", parent);
+            GameObject blocker = UI("Blocker", dialog.transform);
+            blocker.AddComponent<Image>();
+            Add<CanvasBlocker>(blocker);
+            GameObject panel = UI("SettingsPanel", dialog.transform);
             foreach (AudioToggle.Toggles t in System.Enum.GetValues(typeof(AudioToggle.Toggles)))
             {
-                GameObject g = Image(t + "Toggle", parent).gameObject;
-                g.AddComponent<Toggle>();
+                GameObject g = Image(t + "Toggle", panel.transform).gameObject;
+                g.AddComponent<Toggle>().isOn = false;
                 Add<ButtonClickSound>(g);
                 Add<AudioToggle>(g, new { ToggleType = t });
             }
+            Add<DialoguePanel>(dialog, new { pannel = (RectTransform)panel.transform, blocker });
+            Button("Settings", parent, () => { panel.SetActive(true); blocker.SetActive(true); });
         }
 
         static AudioSource Source(GameObject g)

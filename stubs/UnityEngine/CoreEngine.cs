@@ -71,7 +71,7 @@ namespace UnityEngine
                     var b = (Behaviour)c;
                     if (active && !c.awoken) { c.awoken = true; Send(c, "Awake"); }
                     if (o.destroyed) return;
-                    bool on = active && b.enabled && !c.destroyed;
+                    bool on = o.activeInHierarchy && b.enabled && !c.destroyed;
                     if (on && !c.enabledCalled) { c.enabledCalled = true; Send(c, "OnEnable"); }
                     else if (!on && c.enabledCalled) { c.enabledCalled = false; Send(c, "OnDisable"); }
                 }

@@ -1,0 +1,43 @@
+using System.Linq;
+using OBTAVEL;
+using Spine.Unity;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.Player;
+
+namespace Game.Tests
+{
+    public class MainMenuTests
+    {
+        [Fact]
+        public void MenuOpensWithMusicNarrationAnimationsAndALoopingChase()
+        {
+            StartGame();
+            Assert.Equal("MainMenu", Scene);
+            Assert.Contains("playing: MainMenuMusic", Do("look"));
+            Transform title = GameObject.Find("Title").transform;
+            Do("wait 2.5");
+            Assert.NotEqual(0f, title.eulerAngles.z);
+            Assert.Equal("Idle", GameObject.Find("Logo").GetComponent<SkeletonAnimation>().state.GetCurrent(0).Animation.Name);
+            Assert.Contains("n-1_English", Do("look"));
+            Assert.Contains(Object.FindObjectsOfType<BuletOnMenu>(), b => b.gameObject.activeSelf);
+            GameObject hero = Object.FindObjectsOfType<MainMenuDog>().Single().gameObject;
+            Do("wait 9");
+            // The first run is over and a new pair runs from the start.
+            Assert.True(Object.FindObjectsOfType<MainMenuDog>().Single().transform.position.x < 14);
+        }
+
+        [Fact]
+        public void PlayGoesToTheBridgeAndTheKeptObjectsLiveOnOnce()
+        {
+            StartGame();
+            Do("tap Play");
+            Do("wait 1");
+            Assert.Equal("LevelSelectScene", Scene);
+            Assert.Single(Object.FindObjectsOfType<NoDestroyOnLoad>());
+            Assert.Single(Object.FindObjectsOfType<LevelManager>());
+            Assert.Single(Object.FindObjectsOfType<SkinsManager>());
+            Assert.Null(GameObject.Find("Logo"));
+        }
+    }
+}
