@@ -176,6 +176,7 @@ public class AdventureJournal : MonoBehaviour
     /// </summary>
     private void OnDisable()
     {
+        HideBanner();
         TweenController.TweenKill(waitTween);
         for (int i = 0; i < touchSubscribeCount; i++)
         {
@@ -294,6 +295,7 @@ public class AdventureJournal : MonoBehaviour
 
     public void JournalEnable()
     {
+        SetSmallBannerPosition();
         CheckOpenLevels();
         CheckFirstOpenJournal();
         timeOnStartJournal = Time.time;

@@ -20,6 +20,7 @@ public class BuletFinalBattle : Bulets {
         base.FixedUpdate();
         if(transform.position.x>rightDestroyPos) {
             EnergyVisualize.Instance.MissBulet((int)type);
+            FinalBattle.EventsManager.HitThePortal();
             HitReaction();
             gameObject.SetActive(false);
         }

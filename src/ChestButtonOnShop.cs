@@ -24,7 +24,7 @@ public class ChestButtonOnShop : MonoBehaviour
     /// <summary>
     /// "Idle" when chests remain, "Idle2" when the count is zero or less.
     /// </summary>
-    private void Initialize()
+    public void Initialize()
     {
         if (SkinsManager.Instance.ChestOfSkins > 0)
         {
@@ -73,12 +73,6 @@ public class ChestButtonOnShop : MonoBehaviour
     {
         ChestOnShop.Instance.CheckOpenChest();
 
-        // Once an opening has started, the idle animation is refreshed so it reflects the reduced
-        // chest count.
-        if (isOpening)
-        {
-            Initialize();
-        }
         // Cleared so the next tap must start on the button again.
         pickedObject = null;
     }

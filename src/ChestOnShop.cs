@@ -124,8 +124,8 @@ public partial class ChestOnShop : MonoBehaviour
     }
 
     /// <summary>
-    /// The manager fills all three ref values; the chest counter is refreshed right after because
-    /// the roll spends a chest.
+    /// The manager fills all three ref values; the chest counter and the chest button are refreshed
+    /// right after because the roll spends a chest.
     /// </summary>
     private void RandomSkin()
     {
@@ -136,6 +136,7 @@ public partial class ChestOnShop : MonoBehaviour
         skinsManager.OpenRandomSkin(ref isBodySkin, ref bodyTypeNmbr, ref skinTypeNmbr);
 
         InitializeChestValues();
+        ChestButtonOnShop.Instance.Initialize();
 
         if (isBodySkin)
         {

@@ -139,8 +139,9 @@ public class FailMenuManager : MonoBehaviour
     public void TakeMoneyOut(int money)
     {
         haveMoney -= money;
-        // The game resumes only after the half-second counter animation ends.
-        moneyPanel.SetMoney(haveMoney, 0.5f).OnComplete(() =>
+        // The game resumes only after the half-second counter animation ends. The counters run on
+        // unscaled time, as the final battle freezes time under its fail menu.
+        moneyPanel.SetMoney(haveMoney, 0.5f).SetUpdate(true).OnComplete(() =>
         {
             ContinueGame();
         });
@@ -168,7 +169,7 @@ public class FailMenuManager : MonoBehaviour
     public void AddMoney(int money)
     {
         haveMoney += money;
-        moneyPanel.SetMoney(haveMoney).OnComplete(()=> {
+        moneyPanel.SetMoney(haveMoney).SetUpdate(true).OnComplete(()=> {
             EndAdditiveMoney();
         });
 

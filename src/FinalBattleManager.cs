@@ -74,6 +74,10 @@ public class FinalBattleManager : MonoBehaviour
         {
             RateMePlugin.RateMeOffer.ShowRateUsEnable(true);
         }
+        else
+        {
+            RateMePlugin.RateMeOffer.ShowRateUsEnable(false);
+        }
     }
     void OnDisable()
     {
@@ -330,6 +334,7 @@ public class FinalBattleManager : MonoBehaviour
             return;
         }
 
+        GameAnalyticsMessageCreator.BossFailed(EnergyVisualize.Instance.EnergySliderPercent, MonstersManager.activeMonstersTypes, missBuletCount);
         // Example: MaxFailQuantity 3 gives fail menus for counts 0 and 1. The third loss shows the
         // end-game menu and resets the count to 0.
         if (LevelManager.Instance.FailQuantity < LevelManager.Instance.MaxFailQuantity - 1)
@@ -343,7 +348,6 @@ public class FinalBattleManager : MonoBehaviour
             UIManagerFinalBattle.Instance.ShowEndGameMenu();
             FailSound();
         }
-        GameAnalyticsMessageCreator.BossFailed(EnergyVisualize.Instance.EnergySliderPercent, MonstersManager.activeMonstersTypes, missBuletCount);
     }
 
     void FailSound()

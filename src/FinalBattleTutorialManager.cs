@@ -59,6 +59,7 @@ public class FinalBattleTutorialManager : MonoBehaviour
     private void Start()
     {
         Portals.Instance.StartGame();
+        EnergyVisualize.Instance.StartGame();
         FingerTutorialInitialize();
         startKatScene();
         // These static events outlive the scene, so every subscription here is removed in

@@ -106,7 +106,7 @@ public class HeroIconInShop : MonoBehaviour
     {
         outline.SetActive(true);
 
-        if (selectedHeroIcon != null)
+        if (selectedHeroIcon != null && selectedHeroIcon != this)
         {
             selectedHeroIcon.DefaultState();
         }

@@ -373,14 +373,16 @@ public class LevelManager : MonoBehaviour {
         PlayerPrefs.SetFloat("bestTime_" + selectedLevel.ToString() + "_Grade_" + selectJournalGrade.ToString(), newBestTime);
     }
     /// <summary>
-    /// Wipes every saved key, including tutorial flags and grades, but the static flags and
-    /// per-grade arrays in memory are not reset here.
+    /// Wipes every saved key, including tutorial flags and grades, and reads the wiped progress
+    /// back into memory.
     /// </summary>
     public void NewGame() {
         PlayerPrefs.DeleteAll();
         AdventureJournal.Instance.CloseLevels();
         completeLevelsCount = 0;
         lastSelectedLevel = 0;
+        LevelsParamsInit();
+        isGameComplete = isRunnerTutorialComplete = isFinalBattleTutorialComplete = false;
         AdventureJournal.Instance.CheckOpenLevels();
         SceneLoader.Instance.SwitchToScene(Scenes.LevelSelectScene, SceneLoader.TransitionMethod.Default, -1f, UnityEngine.SceneManagement.LoadSceneMode.Single);
     }

@@ -129,7 +129,7 @@ public class MonstersManager : MonoBehaviour
         if (LevelManager.Instance != null)
         {
             startSpawnInterval = LevelManager.Instance.SelectedLevelParams.monsterStartSpawnInterval;
-            monsterMoveSpeed = LevelManager.Instance.SelectedLevelParams.monsterStartSpeed;
+            startMoveSpeed = LevelManager.Instance.SelectedLevelParams.monsterStartSpeed;
             monsterPowerRate = LevelManager.Instance.SelectedLevelParams.monsterPowerRate;
         }
     }

@@ -192,7 +192,7 @@ public class SkinsManager : MonoBehaviour
 		else
 		{
 			isBodySkin = false;
-			OpenRandomGunSkin(ref skinTypeNmbr);
+			OpenRandomGunSkin(heroType, ref skinTypeNmbr);
 			BuyGunSkin(getGunSkin(skinTypeNmbr), getPlayer(heroType));
 		}
 		ShopManager.Instance.RefreshInfo();
@@ -203,16 +203,15 @@ public class SkinsManager : MonoBehaviour
 		// The rolled 0 to 4 is one below the enum value, so it never gives DefaultSkin. For
 		// example, 2 maps to KnightSkin (3).
 		skinTypeNmbr = UnityEngine.Random.Range(0, 5);
-		PlayerPrefs.SetInt("Hero" + heroType + "HaveBodySkin" + skinTypeNmbr + 1, 1);
+		PlayerPrefs.SetInt("Hero" + heroType + "HaveBodySkin" + (skinTypeNmbr + 1), 1);
 		heroSkins[heroType].openBodySkins.Add(skinTypeNmbr + 1);
 		ShopManager.Instance.UnlockBodySkin(skinTypeNmbr + 1);
 	}
-	private void OpenRandomGunSkin(ref int skinTypeNmbr)
+	private void OpenRandomGunSkin(int heroType, ref int skinTypeNmbr)
 	{
-		int num = UnityEngine.Random.Range(0, 5);
 		skinTypeNmbr = UnityEngine.Random.Range(0, 5);
-		PlayerPrefs.SetInt("Hero" + num + "HaveGunSkins" + skinTypeNmbr + 1, 1);
-		heroSkins[num].openGunSkins.Add(skinTypeNmbr + 1);
+		PlayerPrefs.SetInt("Hero" + heroType + "HaveGunSkins" + (skinTypeNmbr + 1), 1);
+		heroSkins[heroType].openGunSkins.Add(skinTypeNmbr + 1);
 		ShopManager.Instance.UnlockGunSkin(skinTypeNmbr + 1);
 	}
 	private BodySkins getBodySkin(int skinNmbr)

@@ -186,6 +186,8 @@ public class TutorialRunnerManager : MonoBehaviour
     /// </summary>
     public void WalkingStart()
     {
+        isFirstContact = true;
+
         Walking();
 
         CameraOnTutorial.Instance.MainPlayer = playerObject;
@@ -546,6 +548,9 @@ public class TutorialRunnerManager : MonoBehaviour
     {
         isPause = true;
 
+        if(OnPause != null)
+            OnPause();
+
         if(isFingerActive)
             fingerTutorial.Hide();
     }
@@ -553,6 +558,9 @@ public class TutorialRunnerManager : MonoBehaviour
     void Play()
     {
         isPause = false;
+
+        if(OnPlay != null)
+            OnPlay();
 
         if(isFingerActive)
             fingerTutorial.Show();

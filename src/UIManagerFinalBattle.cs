@@ -47,12 +47,17 @@ public class UIManagerFinalBattle : MonoBehaviour
 
     void Start ()
     {
-        
+        PauseManagerMy.OnButtonPress += PauseButtonPress;
     }
 
     void OnDisable ()
     {
+        PauseManagerMy.OnButtonPress -= PauseButtonPress;
+    }
 
+    void PauseButtonPress (PauseManagerMy.ButtonType type)
+    {
+        PauseCheck (type == PauseManagerMy.ButtonType.Pause);
     }
 
     public void StartGame()

@@ -16,7 +16,7 @@ namespace Start
     public static class Driver
     {
         public const string Help =
-            "commands: tap <object name> | swipe left|right | key <KeyCode> | wait <seconds> | look | quit";
+            "commands: tap <object name> | swipe left|right [object name] | key <KeyCode> | wait <seconds> | look | quit";
 
         /// <summary>Carries out one typed command; returns what the player sees of it.</summary>
         public static string Run(string line)
@@ -71,12 +71,21 @@ namespace Start
             return "";
         }
 
-        public static string Swipe(string direction)
+        /// <summary>A swipe across the screen centre, or begun on the named object.</summary>
+        public static string Swipe(string arg)
         {
+            string[] words = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            string direction = words.Length > 0 ? words[0] : "";
             float dx = direction == "left" ? -1 : direction == "right" ? 1 : 0;
-            if (dx == 0) return "swipe left|right";
+            if (dx == 0) return "swipe left|right [object name]";
+            GameObject on = words.Length > 1 ? Find(words[1].Trim()) : null;
+            if (words.Length > 1 && on == null) return "nothing called " + words[1].Trim() + " is on screen";
             var mid = new Vector2(Screen.width / 2f, Screen.height / 2f);
-            EasyTouch.RaiseSwipe(mid - new Vector2(dx * Screen.width / 4f, 0), mid + new Vector2(dx * Screen.width / 4f, 0), null);
+            Vector2 from = on != null ? ScreenPoint(on) : mid - new Vector2(dx * Screen.width / 4f, 0);
+            // EasyTouch picks the object with a collider under the finger where it touched down.
+            Vector2 w = Camera.main != null ? (Vector2)Camera.main.ScreenToWorldPoint(from) : Vector2.zero;
+            GameObject picked = Camera.main != null ? Physics2D.Linecast(w, w).collider?.gameObject : null;
+            EasyTouch.RaiseSwipe(from, from + new Vector2(dx * Screen.width / 2f, 0), picked);
             Engine.Frame();
             return "";
         }

@@ -162,13 +162,14 @@ namespace Start
             info.AddComponent<Canvas>();
             info.transform.localScale = Vector3.one * 0.1f;
             GameObject time = Obj("BestTime" + n, info.transform, 0, 1);
+            Add<TextMesh>(time, new { text = "- - -" });
             Button levelButton = Button("Level" + n, info.transform, active: false);
             levelButton.onClick.AddListener(Add<LevelSelect>(levelButton.gameObject, new { level = (LevelManager.Levels)i }).SelectLevel);
             GameObject lockObj = Obj("Lock" + n, info.transform);
             GameObject stars = Obj("Stars" + n, info.transform, 0, 0.5f);
             return Add<PageLevel>(page, new
             {
-                level = (LevelManager.Levels)i, bestTimeText = Add<TextMesh>(time), levelButton,
+                level = (LevelManager.Levels)i, bestTimeText = time.GetComponent<TextMesh>(), levelButton,
                 lockAnimation = Skeleton(lockObj, SkeletonDataAsset.Placeholder("Lock", ("Idle", 1f), ("Unlock", 1.5f)), "Idle"),
                 closeLevelButton = lockObj, levelButtonImage = levelButton.image, monster, monsterAnimation, infoOnPageCanvas = info,
                 starsVisualizer = Add<StarsVisualizer>(stars, new

@@ -409,11 +409,11 @@ namespace Start
                 lastLight = Add<LastLight>(light, new { mainAnimation = Skeleton(Obj("LightSkeleton", light.transform, active: false), SkeletonDataAsset.Placeholder("LastLight", ("Show", 0.3f), ("Idle", 1f), ("Hide", 0.3f))) }),
                 heroCollisionController = Add<HeroCollisionController>(g)
             });
-            Add<GroundChecker>(checker, new
+            Set(control, new { groundChecker = Add<GroundChecker>(checker, new
             {
                 playerControl = control, groundLayers = (LayerMask)(1 << GroundLayer), lengthGroundRay = 0.6f,
                 x_RayPosStart = new[] { -0.4f, 0f, 0.4f, 0.8f }, x_RayPosEnd = new[] { -0.4f, 0f, 0.4f, 0.8f }
-            });
+            }) });
             Add<HeroSkinChanger>(g, new { heroType = (PlayerControl.PlayerType)i, heroAnimation = anim, gunAnimation = gun });
             return g;
         }

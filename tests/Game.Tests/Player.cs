@@ -11,8 +11,13 @@ namespace Game.Tests
         public static void StartGame()
         {
             Engine.Reset();
+            Random.InitState(7);
             PlayerPrefs.FilePath = null;
             PlayerPrefs.DeleteAll();
+            // A fresh install is a fresh process: the game's static flags start cleared.
+            LevelManager.isGameComplete = LevelManager.isShowRewardedForLevelComplete = false;
+            LevelManager.IsRunnerTutorialComplete = LevelManager.IsFinalBattleTutorialComplete = false;
+            RateMePlugin.RateMeOffer.ShowRateUsEnable(true);
             Program.Boot();
         }
 
