@@ -131,6 +131,7 @@ namespace Start
             Button shop = Button("Shop", screen);
             Add<ButtonClickSound>(shop.gameObject);
             shop.onClick.AddListener(Add<RestartManager>(shop.gameObject, new { target = global::Scenes.Shop }).Restart);
+            Add<ShopButtonEffectsController>(shop.gameObject, new { outline = Image("ShopOutline", shop.transform, active: false).gameObject });
             Button newGame = Button("NewGame", buttons.transform);
             Add<ButtonClickSound>(newGame.gameObject);
             newGame.onClick.AddListener(Add<NewGameManager>(newGame.gameObject).NewGame);
