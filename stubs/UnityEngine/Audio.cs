@@ -47,22 +47,60 @@ namespace UnityEngine
         public static bool pause = false;
     }
 
-    public partial class AudioSource : Behaviour
+    /// <summary>
+    /// The stand-in's own base of AudioSource and VideoPlayer: with playOnAwake they play their clip
+    /// when first started and each time they are enabled again; disabled, they stop; each frame
+    /// they advance by real time.
+    /// </summary>
+    public abstract class ClipPlayer : Behaviour
+    {
+        private bool m_Started;
+        public bool playOnAwake = true;
+
+        protected abstract bool HasClip { get; }
+        /// <summary>Playing, or about to.</summary>
+        protected abstract bool IsBusy { get; }
+        public abstract void Play();
+        public abstract void Stop();
+        public abstract void Advance(float dt);
+
+        private void Start()
+        {
+            m_Started = true;
+            if (playOnAwake && HasClip && !IsBusy)
+                Play();
+        }
+
+        private void OnEnable()
+        {
+            if (m_Started && playOnAwake && HasClip)
+                Play();
+        }
+
+        private void OnDisable()
+        {
+            Stop();
+        }
+
+        private void Update()
+        {
+            Advance(Time.unscaledDeltaTime);
+        }
+    }
+
+    public partial class AudioSource : ClipPlayer
     {
         private AudioClip m_Clip;
         private float m_Volume = 1f;
         private float m_Time;
         private bool m_Playing;
         private bool m_Paused;
-        private bool m_Started;
         // Remaining seconds of each clip fired with PlayOneShot.
         private readonly List<float> m_OneShots = new List<float>();
 
         public float pitch = 1f;
         public bool loop = false;
         public bool mute = false;
-        /// <summary>Plays the clip when the source is first started and each time it is enabled again.</summary>
-        public bool playOnAwake = true;
 
         public AudioClip clip
         {
@@ -99,7 +137,7 @@ namespace UnityEngine
         }
 
         /// <summary>Plays the clip from its beginning (or from a time set while stopped).</summary>
-        public void Play()
+        public override void Play()
         {
             if (m_Clip == null)
                 return;
@@ -125,7 +163,7 @@ namespace UnityEngine
             m_Paused = false;
         }
 
-        public void Stop()
+        public override void Stop()
         {
             m_Playing = false;
             m_Paused = false;
@@ -150,32 +188,11 @@ namespace UnityEngine
             get { return isPlaying && !mute ? m_Volume * AudioListener.volume : 0f; }
         }
 
-        private void Start()
-        {
-            m_Started = true;
-            if (playOnAwake && m_Clip != null && !m_Playing)
-                Play();
-        }
-
-        private void OnEnable()
-        {
-            if (m_Started && playOnAwake && m_Clip != null)
-                Play();
-        }
-
-        // A disabled or deactivated source falls silent.
-        private void OnDisable()
-        {
-            Stop();
-        }
-
-        private void Update()
-        {
-            Advance(Time.unscaledDeltaTime);
-        }
+        protected override bool HasClip => m_Clip != null;
+        protected override bool IsBusy => m_Playing;
 
         /// <summary>Stand-in only: moves playback on by dt seconds of real time.</summary>
-        public void Advance(float dt)
+        public override void Advance(float dt)
         {
             if (m_Paused || AudioListener.pause || dt <= 0f)
                 return;

@@ -36,7 +36,7 @@ namespace UnityEngine.Video
         }
     }
 
-    public partial class VideoPlayer : Behaviour
+    public partial class VideoPlayer : ClipPlayer
     {
         public delegate void EventHandler(VideoPlayer source);
 
@@ -54,9 +54,7 @@ namespace UnityEngine.Video
         private bool m_PlayWhenPrepared;
         private bool m_Playing;
         private bool m_Paused;
-        private bool m_Started;
 
-        public bool playOnAwake = true;
         public bool isLooping = false;
         public float playbackSpeed = 1f;
         /// <summary>Where the frames would be drawn.</summary>
@@ -117,7 +115,7 @@ namespace UnityEngine.Video
         }
 
         /// <summary>Plays the clip, preparing it first when needed; resumes when paused.</summary>
-        public void Play()
+        public override void Play()
         {
             if (m_Clip == null)
                 return;
@@ -144,7 +142,7 @@ namespace UnityEngine.Video
         }
 
         /// <summary>Stops and rewinds; the clip must be prepared again.</summary>
-        public void Stop()
+        public override void Stop()
         {
             m_Playing = false;
             m_Paused = false;
@@ -162,32 +160,11 @@ namespace UnityEngine.Video
                 m_Time = 0;
         }
 
-        private void Start()
-        {
-            m_Started = true;
-            if (playOnAwake && m_Clip != null && !m_Playing && !m_PlayWhenPrepared)
-                Play();
-        }
-
-        private void OnEnable()
-        {
-            if (m_Started && playOnAwake && m_Clip != null)
-                Play();
-        }
-
-        // A disabled or deactivated player stops.
-        private void OnDisable()
-        {
-            Stop();
-        }
-
-        private void Update()
-        {
-            Advance(Time.unscaledDeltaTime);
-        }
+        protected override bool HasClip => m_Clip != null;
+        protected override bool IsBusy => m_Playing || m_PlayWhenPrepared;
 
         /// <summary>Stand-in only: one frame of dt seconds of real time.</summary>
-        public void Advance(float dt)
+        public override void Advance(float dt)
         {
             if (m_Preparing)
             {
