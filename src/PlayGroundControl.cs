@@ -403,12 +403,18 @@ public class PlayGroundControl : MonoBehaviour
     {
         isPause = true;
         if (OnPause != null) OnPause();
+        TweenController.TweenPause(magnetTween);
+        TweenController.TweenPause(multiplierTween);
+        TweenController.TweenPause(shieldTween);
     }
 
     void Play()
     {
         isPause = false;
         if (OnPlay != null) OnPlay();
+        TweenController.TweenPlay(magnetTween);
+        TweenController.TweenPlay(multiplierTween);
+        TweenController.TweenPlay(shieldTween);
     }
 
     public bool IsPause()

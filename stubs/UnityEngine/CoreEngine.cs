@@ -114,22 +114,35 @@ namespace UnityEngine
         {
             InFrame = true;
             Time.Advance(FrameTime);
-            foreach (Behaviour b in Behaviours())
-                if (!b.started && b.isActiveAndEnabled && !b.destroyed) { b.started = true; Send(b, "Start"); }
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
-                foreach (Behaviour b in Behaviours()) if (b.started && b.isActiveAndEnabled) Send(b, "FixedUpdate");
+                Run("FixedUpdate");
                 FixedStep?.Invoke();
             }
-            foreach (Behaviour b in Behaviours()) if (b.started && b.isActiveAndEnabled) Send(b, "Update");
+            Run("Update");
+            RunStarts();
             RunInvokes();
             Ticked?.Invoke();
-            foreach (Behaviour b in Behaviours()) if (b.started && b.isActiveAndEnabled) Send(b, "LateUpdate");
+            Run("LateUpdate");
             RunDestroys();
             InFrame = false;
             foreach (Action a in afterFrame.ToList()) { afterFrame.Remove(a); a(); }
+        }
+
+        /// <summary>Like the engine, a script enabled since the last call is started before its first
+        /// FixedUpdate, Update or LateUpdate, and before the delayed calls of the frame.</summary>
+        static void RunStarts()
+        {
+            foreach (Behaviour b in Behaviours())
+                if (!b.started && b.isActiveAndEnabled && !b.destroyed) { b.started = true; Send(b, "Start"); }
+        }
+
+        static void Run(string message)
+        {
+            RunStarts();
+            foreach (Behaviour b in Behaviours()) if (b.started && b.isActiveAndEnabled) Send(b, message);
         }
 
         /// <summary>Runs frames until the given unscaled seconds have passed.</summary>
