@@ -162,10 +162,12 @@ public class EnergyVisualize : MonoBehaviour {
     }
 
     void OnEnable() {
-        
+        UIManagerFinalBattle.OnPause += Pause;
+        UIManagerFinalBattle.OnPlay += Play;
     }
     void OnDisable() {
-        
+        UIManagerFinalBattle.OnPause -= Pause;
+        UIManagerFinalBattle.OnPlay -= Play;
     }
     void Pause() {
         

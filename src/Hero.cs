@@ -48,11 +48,15 @@ public class Hero : MonoBehaviour
     private void OnEnable()
     {
         FinalBattleManager.OnStartGame += StartGame;
+        UIManagerFinalBattle.OnPause += Pause;
+        UIManagerFinalBattle.OnPlay += Play;
     }
 
     private void OnDisable()
     {
         FinalBattleManager.OnStartGame -= StartGame;
+        UIManagerFinalBattle.OnPause -= Pause;
+        UIManagerFinalBattle.OnPlay -= Play;
         EasyTouch.On_TouchStart -= On_TouchStart;
         FinalBattleManager.OnEndGame -= EndGame;
         FinalBattleManager.WinStation -= WinStation;

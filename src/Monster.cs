@@ -103,6 +103,8 @@ public class Monster : MonoBehaviour
     {
         MonstersManager.OnDestroy += DestroySelf;
         MonstersManager.OnStop += StopSelf;
+        UIManagerFinalBattle.OnPause += Pause;
+        UIManagerFinalBattle.OnPlay += Play;
 
         // The enum value doubles as an index into the three-slot count array, so a new type needs
         // the array enlarged too.
@@ -113,6 +115,8 @@ public class Monster : MonoBehaviour
     {
         MonstersManager.OnStop -= StopSelf;
         MonstersManager.OnDestroy -= DestroySelf;
+        UIManagerFinalBattle.OnPause -= Pause;
+        UIManagerFinalBattle.OnPlay -= Play;
 
         // Paired with the increment in OnEnable so the per-type count matches the number of active
         // monsters, including pooled objects being reused.

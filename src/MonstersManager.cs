@@ -136,18 +136,24 @@ public class MonstersManager : MonoBehaviour
 
     private void OnEnable()
     {
+        UIManagerFinalBattle.OnPause += Pause;
+        UIManagerFinalBattle.OnPlay += Play;
     }
 
     private void OnDisable()
     {
+        UIManagerFinalBattle.OnPause -= Pause;
+        UIManagerFinalBattle.OnPlay -= Play;
     }
 
     private void Pause()
     {
+        TweenController.TweenPause(waitSpawnWaveTween);
     }
 
     private void Play()
     {
+        TweenController.TweenPlay(waitSpawnWaveTween);
     }
 
     public void RateChange(int i, float value)

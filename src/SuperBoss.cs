@@ -45,10 +45,14 @@ public class SuperBoss : MonoBehaviour
 
     private void OnEnable()
     {
+        UIManagerFinalBattle.OnPause += Pause;
+        UIManagerFinalBattle.OnPlay += Play;
     }
 
     private void OnDisable()
     {
+        UIManagerFinalBattle.OnPause -= Pause;
+        UIManagerFinalBattle.OnPlay -= Play;
     }
 
     private void Pause()

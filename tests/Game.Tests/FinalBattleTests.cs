@@ -88,6 +88,24 @@ public class FinalBattleTests
     }
 
     [Fact]
+    public void Pause_FreezesMonstersAndSpawning_ResumeGoesOn()
+    {
+        Engine.Reset();
+        OpenBattle();
+        Player.Do("wait 1");
+        Player.Do("tap Pause");
+        Monster monster = Object.FindObjectsOfType<Monster>().First();
+        float x = monster.transform.position.x;
+        int count = Object.FindObjectsOfType<Monster>().Length;
+        Player.Do("wait 8");
+        Assert.Equal(x, monster.transform.position.x);
+        Assert.Equal(count, Object.FindObjectsOfType<Monster>().Length);
+        Player.Do("tap Resume");
+        Player.Do("wait 1.5");
+        Assert.True(monster.transform.position.x < x);
+    }
+
+    [Fact]
     public void Hits_FillTheMeter_ToTheHyperRay()
     {
         Engine.Reset();
