@@ -34,7 +34,6 @@ namespace Start
             var controller = Obj("MainMenuAnimationController");
             Button play = Button("Play", canvas.transform, label: "");
             Add<OBTAVEL.Localization.LanguageText>(play.transform.GetChild(0).gameObject, new { alias = OBTAVEL.Localization.LanguageText.AliasNames.play_btn });
-            Add<ButtonClickSound>(play.gameObject);
             var menu = Add<MainMenuAnimationController>(controller, new
             {
                 logoAnimation, playButton = play.gameObject, playButtonPos = Obj("PlayButtonPos", null, 0, -3).transform,

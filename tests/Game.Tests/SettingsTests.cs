@@ -15,25 +15,28 @@ namespace Game.Tests
             StartGame();
             string file = Path.GetTempFileName();
             PlayerPrefs.FilePath = file;
-            Do("tap Settings");
-            Do("tap VibroToggle");
-            int vibrations = Vibration.Count;
-            Do("tap SoundsToggle");
-            Assert.Equal(vibrations, Vibration.Count);
-            Assert.Contains("Button - Click (muted)", Do("look"));
+            try
+            {
+                Do("tap Settings");
+                Do("tap VibroToggle");
+                int vibrations = Vibration.Count;
+                Do("tap SoundsToggle");
+                Assert.Equal(vibrations, Vibration.Count);
+                Assert.Contains("Button - Click (muted)", Do("look"));
 
-            Engine.Reset();
-            PlayerPrefs.FilePath = file;
-            Start.Program.Boot();
-            Do("tap Settings");
-            Assert.False(GameSettings.IsSoundsEnabled());
-            Assert.True(GameObject.Find("SoundsToggle").GetComponent<Toggle>().isOn);
-            Do("tap VibroToggle");
-            vibrations = Vibration.Count;
-            Do("tap SoundsToggle");
-            Assert.Equal(vibrations + 1, Vibration.Count);
-            Assert.True(GameSettings.IsSoundsEnabled());
-            File.Delete(file);
+                Engine.Reset();
+                PlayerPrefs.FilePath = file;
+                Start.Program.Boot();
+                Do("tap Settings");
+                Assert.False(GameSettings.IsSoundsEnabled());
+                Assert.True(GameObject.Find("SoundsToggle").GetComponent<Toggle>().isOn);
+                Do("tap VibroToggle");
+                vibrations = Vibration.Count;
+                Do("tap SoundsToggle");
+                Assert.Equal(vibrations + 1, Vibration.Count);
+                Assert.True(GameSettings.IsSoundsEnabled());
+            }
+            finally { PlayerPrefs.FilePath = null; File.Delete(file); }
         }
 
         [Fact]
