@@ -27,11 +27,6 @@ public class KeyListener : MonoBehaviour
         remove { onKeyPressed -= value; }
     }
 
-    static KeyListener()
-    {
-        Engine.Resetting += () => { instance = null; onKeyPressed = null; };
-    }
-
     void Update()
     {
         foreach (KeyCode key in keys)

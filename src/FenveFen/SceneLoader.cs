@@ -55,11 +55,6 @@ namespace FenveFen
         private string pendingScene;
         private LoadSceneMode pendingMode;
 
-        static SceneLoader()
-        {
-            Engine.Resetting += () => { instance = null; };
-        }
-
         void Awake()
         {
             if (instance != null && instance != this)
