@@ -291,7 +291,7 @@ namespace UnityEngine
             for (Type t = from.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool engineType = t.Assembly == EngineAssembly || t.Namespace != null && !t.Namespace.StartsWith("UnityEngine") && t.Assembly == EngineAssembly;
+                    bool engineType = t.Assembly == EngineAssembly;
                     if (f.IsInitOnly && !engineType) continue;
                     if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (f.IsNotSerialized || f.FieldType.IsSubclassOf(typeof(Delegate)) && !engineType) continue;
