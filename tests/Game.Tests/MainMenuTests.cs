@@ -31,6 +31,8 @@ namespace Game.Tests
         public void PlayGoesToTheBridgeAndTheKeptObjectsLiveOnOnce()
         {
             StartGame();
+            // A second tap while the first one's fade runs (it clears every tween) still gets there.
+            Do("tap Play");
             Do("tap Play");
             Do("wait 1");
             Assert.Equal("LevelSelectScene", Scene);
