@@ -119,6 +119,7 @@ namespace Start
                 .Select(a => a.name + ":" + string.Join("+", Enumerable.Range(0, 4).Select(i => a.state.GetCurrent(i)?.Animation.Name).Where(n => n != null)))
                 .Where(n => !n.EndsWith(":")).ToList();
             if (moving.Count > 0) sb.AppendLine("animating: " + string.Join(", ", moving));
+            if (Screen.sleepTimeout == SleepTimeout.NeverSleep) sb.AppendLine("screen: never sleeps");
             sb.Append("money: " + PlayerPrefs.GetInt("HaveMoney"));
             return sb.ToString();
         }

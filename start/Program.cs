@@ -23,6 +23,8 @@ namespace Start
         {
             PlayerPrefs.FilePath = args.Length > 1 && args[0] == "--prefs" ? args[1]
                 : Environment.GetEnvironmentVariable("GAME_PREFS") ?? "game.prefs";
+            // The phone's language: a SystemLanguage name (English unless set).
+            if (Enum.TryParse(Environment.GetEnvironmentVariable("GAME_LANGUAGE"), out SystemLanguage language)) Application.systemLanguage = language;
             Boot();
             Console.WriteLine(Driver.Help);
             var lines = new BlockingCollection<string>();

@@ -1,5 +1,5 @@
 // Stand-in for the device vibration plugin (Vibration.Vibrate), for the game's scripts to build
-// and run without a device. Nothing shakes: it counts the vibrations and keeps the last one.
+// and run without a device. Nothing shakes: it prints, counts and keeps each vibration.
 using UnityEngine;
 
 public static class Vibration
@@ -15,6 +15,7 @@ public static class Vibration
 
     public static void Vibrate(long milliseconds)
     {
+        Debug.Log("[Device] vibrate " + milliseconds + " ms");
         Count++;
         LastMilliseconds = milliseconds;
         LastTime = Time.unscaledTime;
