@@ -250,11 +250,13 @@ public class FinalBattleManager : MonoBehaviour
     void Pause()
     {
         isPause = true;
+        TimeManager.Instance.Pause();
     }
 
     void Play()
     {
         isPause = false;
+        TimeManager.Instance.Play();
     }
 
     bool isFail;

@@ -403,6 +403,7 @@ public class PlayGroundControl : MonoBehaviour
     {
         isPause = true;
         if (OnPause != null) OnPause();
+        TimeManager.Instance.Pause();
         TweenController.TweenPause(magnetTween);
         TweenController.TweenPause(multiplierTween);
         TweenController.TweenPause(shieldTween);
@@ -412,6 +413,7 @@ public class PlayGroundControl : MonoBehaviour
     {
         isPause = false;
         if (OnPlay != null) OnPlay();
+        TimeManager.Instance.Play();
         TweenController.TweenPlay(magnetTween);
         TweenController.TweenPlay(multiplierTween);
         TweenController.TweenPlay(shieldTween);

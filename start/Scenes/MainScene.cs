@@ -26,8 +26,9 @@ namespace Start
             var pools = Add<PoolManager>(Obj("PoolManager"));
             RunnerPools(pools);
 
-            // The course: the platforms' parent sits so that a platform's top (its sprite height, 4) is at y 0.
-            Transform platfParent = Obj("Platforms", Obj("Course").transform, -5, -4).transform;
+            // The course: the platforms' parent sits so that a platform's top (its sprite height, 4) is at y 0,
+            // and the generated platforms begin where the start platform, under the leader's drop point (x 0), ends.
+            Transform platfParent = Obj("Platforms", Obj("Course").transform, 5, -4).transform;
             Transform upParent = Obj("UpPlatforms", null, 0, 13).transform;
             var playGround = Obj("PlayGroundControl");
             var world = Obj("WorldManager");
@@ -212,7 +213,7 @@ namespace Start
 
         static GameObject StartPlatform(string world, Transform parent)
         {
-            GameObject g = Obj(world + "StartPlatform", parent, -40, -4, active: false);
+            GameObject g = Obj(world + "StartPlatform", parent, -30, -4, active: false);
             Renderer(g, world + "Start", 35, 4);
             Ground("Ground", g.transform, "Ground", 0, 35, 4);
             return g;

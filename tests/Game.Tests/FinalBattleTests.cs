@@ -97,12 +97,14 @@ public class FinalBattleTests
         Monster monster = Object.FindObjectsOfType<Monster>().First();
         float x = monster.transform.position.x;
         int count = Object.FindObjectsOfType<Monster>().Length;
+        float clock = TimeManager.Instance.GetTime;
         Player.Do("wait 8");
         Assert.Equal(x, monster.transform.position.x);
         Assert.Equal(count, Object.FindObjectsOfType<Monster>().Length);
+        Assert.Equal(clock, TimeManager.Instance.GetTime);
         Player.Do("tap Resume");
         Player.Do("wait 1.5");
-        Assert.True(monster.transform.position.x < x);
+        Assert.True(monster.transform.position.x < x && TimeManager.Instance.GetTime > clock);
     }
 
     [Fact]

@@ -187,7 +187,9 @@ public class RunnerTests
         float batX = bat.transform.position.x;
         UnityEngine.UI.Image magnet = GameObject.Find("MagnetFill").GetComponent<UnityEngine.UI.Image>();
         float fill = magnet.fillAmount;
+        float clock = TimeManager.Instance.GetTime;
         Player.Do("wait 9");   // longer than the magnet lasts
+        Assert.Equal(clock, TimeManager.Instance.GetTime);
         Assert.Equal(x, Leader.position.x);
         Assert.Equal(batX, bat.transform.position.x);
         Assert.Equal(fill, magnet.fillAmount);
@@ -195,7 +197,7 @@ public class RunnerTests
 
         Player.Do("tap Resume");
         Player.Do("wait 1");
-        Assert.True(Leader.position.x > x + 2 && bat.transform.position.x < batX && magnet.fillAmount < fill);
+        Assert.True(Leader.position.x > x + 2 && bat.transform.position.x < batX && magnet.fillAmount < fill && TimeManager.Instance.GetTime > clock);
         Assert.True(magnet.gameObject.activeInHierarchy);
 
         Player.Do("tap Pause");
