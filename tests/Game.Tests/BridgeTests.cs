@@ -174,6 +174,8 @@ public class BridgeTests
         Assert.True(LevelButton(2));
         Assert.Null(Find("Page1"));
         Assert.Equal(1, PlayerPrefs.GetInt("Grade_1_completeLevelsCount"));
+        WinLevel(1, 50f);   // a replay unlocks nothing
+        Assert.Equal(1, PlayerPrefs.GetInt("Grade_1_completeLevelsCount"));
 
         for (int n = 2; n <= 9; n++) WinLevel(n, 50f);
         Assert.True(LevelButton(10));
@@ -190,20 +192,6 @@ public class BridgeTests
         Player.Do("wait 1");
         Assert.Equal(new[] { "0/10", "9/10", "0/10", "0/10" },
             Enumerable.Range(1, 4).Select(i => Find("Journal" + i).GetComponentInChildren<TextMesh>().text));
-    }
-
-    [Fact]
-    public void TheRule_AWinUnlocksOnItsGradeOnlyAndAReplayUnlocksNothing()
-    {
-        Engine.Reset();
-        FreshInstall();
-        OpenJournal(4);
-        LevelManager manager = LevelManager.Instance;
-        manager.SetLevel(LevelManager.Levels.Level_1);
-        manager.LevelComplete();
-        manager.SetLevel(LevelManager.Levels.Level_1);
-        manager.LevelComplete();
-        Assert.Equal(new[] { 0, 0, 0, 1 }, new[] { 0, 1, 2, 3 }.Select(g => manager.CompleteLevelsOnGrade((Journal.JournalGrade)g)));
     }
 
     [Fact]

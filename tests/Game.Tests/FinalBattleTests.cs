@@ -118,11 +118,13 @@ public class FinalBattleTests
         Assert.True(Shown("GyperRay"));
     }
 
-    [Fact]
-    public void HyperRay_BossFalls_WinShowsStarsSavesLevelAndBestTime_RateMeAfterLevel2()
+    [Theory]
+    [InlineData(1, "RateMeScene")]
+    [InlineData(0, "LevelSelectScene")]
+    public void HyperRay_BossFalls_WinShowsStarsSavesLevelAndBestTime_RateMeAfterLevel2Only(int level, string next)
     {
         Engine.Reset();
-        OpenBattle(level: 1);
+        OpenBattle(level);
         Player.Do("wait 5");
         Player.Do("key W");
         Player.Do("wait 3");
@@ -131,12 +133,12 @@ public class FinalBattleTests
         Assert.True(Shown("WinMenu") && Shown("Star1"));
         Assert.Equal(1, PlayerPrefs.GetInt("Grade_0_completeLevelsCount"));
         float time = TimeManager.Instance.GetTime;
-        Assert.Equal(time, PlayerPrefs.GetFloat("bestTime_Level_2_Grade_grade_1"));
+        Assert.Equal(time, PlayerPrefs.GetFloat("bestTime_Level_" + (level + 1) + "_Grade_grade_1"));
         Assert.Equal((int)time, Event(GAProgressionStatus.Complete, "Time").Score);
         Assert.Equal(1, Event(GAProgressionStatus.Complete, "Effort").Score);
         Player.Do("tap Next");
         Player.Do("wait 1");
-        Assert.Equal("RateMeScene", Player.Scene);
+        Assert.Equal(next, Player.Scene);
         Player.Do("tap RateMePanel");
         Player.Do("wait 1");
         Assert.Equal("LevelSelectScene", Player.Scene);

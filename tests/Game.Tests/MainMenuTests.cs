@@ -16,16 +16,23 @@ namespace Game.Tests
             Assert.Equal("MainMenu", Scene);
             Assert.Contains("playing: MainMenuMusic", Do("look"));
             Transform title = GameObject.Find("Title").transform;
+            float start = Hero().position.x;
             Do("wait 2.5");
             Assert.NotEqual(0f, title.eulerAngles.z);
             Assert.Equal("Idle", GameObject.Find("Logo").GetComponent<SkeletonAnimation>().state.GetCurrent(0).Animation.Name);
             Assert.Contains("n-1_English", Do("look"));
             Assert.Contains(Object.FindObjectsOfType<BuletOnMenu>(), b => b.gameObject.activeSelf);
-            GameObject hero = Object.FindObjectsOfType<MainMenuDog>().Single().gameObject;
-            Do("wait 9");
-            // The first run is over and a new pair runs from the start.
-            Assert.True(Object.FindObjectsOfType<MainMenuDog>().Single().transform.position.x < 14);
+            float chased = Hero().position.x;
+            Assert.True(chased > start + 5);
+            Do("wait 8");
+            // The first run is over and a new pair runs on from the start.
+            float again = Hero().position.x;
+            Assert.True(again < chased);
+            Do("wait 1");
+            Assert.True(Hero().position.x > again + 2);
         }
+
+        static Transform Hero() => Object.FindObjectsOfType<MainMenuDog>().Single().transform;
 
         [Fact]
         public void PlayGoesToTheBridgeAndTheKeptObjectsLiveOnOnce()

@@ -1,62 +1,8 @@
-using FenveFen;
-using RateMePlugin;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class SceneFlowTests
 {
-    static void RegisterScene(string name)
-    {
-        SceneManager.RegisterBuilder(name, () => new GameObject(name + "Object"));
-    }
-
-    [Fact]
-    public void SwitchingLoadsTheNewSceneAndKeepsOnlyDontDestroyOnLoadObjects()
-    {
-        Engine.Reset();
-        RegisterScene("MainMenu");
-        RegisterScene("LevelSelectScene");
-        SceneManager.LoadScene("MainMenu");
-        Object.DontDestroyOnLoad(new GameObject("Kept"));
-
-        SceneLoader.Instance.SwitchToScene(Scenes.LevelSelectScene);
-        Engine.Step(1f);
-
-        Assert.Equal("LevelSelectScene", SceneManager.GetActiveScene().name);
-        Assert.NotNull(GameObject.Find("LevelSelectSceneObject"));
-        Assert.Null(GameObject.Find("MainMenuObject"));
-        Assert.NotNull(GameObject.Find("Kept"));
-        Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
-    }
-
-    [Fact]
-    public void RateMeSceneFollowsTheFinalBattleOnlyWhenEnabled()
-    {
-        Engine.Reset();
-        RegisterScene("FinalBattle");
-        RegisterScene("LevelSelectScene");
-        SceneManager.LoadScene("FinalBattle");
-
-        RateMeOffer.ShowRateUsEnable(false);
-        SceneLoader.Instance.SwitchToScene(Scenes.LevelSelectScene);
-        Engine.Step(1f);
-        Assert.Equal("LevelSelectScene", SceneManager.GetActiveScene().name);
-
-        SceneLoader.Instance.SwitchToScene(Scenes.FinalBattle);
-        Engine.Step(1f);
-        RateMeOffer.ShowRateUsEnable(true);
-        SceneLoader.Instance.SwitchToScene(Scenes.LevelSelectScene);
-        Engine.Step(1f);
-        Assert.Equal("RateMeScene", SceneManager.GetActiveScene().name);
-
-        Assert.True(PointerInput.Tap(GameObject.Find("RateMePanel")));
-        Engine.Step(1f);
-        Assert.Equal("LevelSelectScene", SceneManager.GetActiveScene().name);
-        Assert.NotNull(GameObject.Find("LevelSelectSceneObject"));
-    }
-
     [Fact]
     public void PoolHandsOutInactiveObjectsAndGrows()
     {

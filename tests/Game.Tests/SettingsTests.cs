@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using OBTAVEL;
 using UnityEngine;
 using UnityEngine.UI;
@@ -28,6 +29,7 @@ namespace Game.Tests
                 PlayerPrefs.FilePath = file;
                 Start.Program.Boot();
                 Do("tap Settings");
+                Assert.Contains("Button - Click (muted)", Do("look"));
                 Assert.False(GameSettings.IsSoundsEnabled());
                 Assert.True(GameObject.Find("SoundsToggle").GetComponent<Toggle>().isOn);
                 Do("tap VibroToggle");
@@ -51,6 +53,8 @@ namespace Game.Tests
             string look = Do("look");
             Assert.Contains("texts: Jugar", look);
             Assert.Contains("n-1_Spanish", look);
+            // A sound with no voice in the language keeps its own name.
+            Assert.Equal("Blaster_Fire", Object.FindObjectsOfType<MainMenuDog>().Single().GetComponent<AudioSource>().clip.name);
             Assert.True(AudioController.GetStreamVolume(StreamGroup.MUSIC) < englishMusic);
         }
 

@@ -114,6 +114,8 @@ public class ShopTests : System.IDisposable
             h.openBodySkins.Select(s => "body " + i + " " + s).Concat(h.openGunSkins.Select(s => "gun " + i + " " + s))).ToList());
     }
 
+    static string MoneyShown => GameObject.Find("Money").GetComponent<Text>().text;
+
     [Fact]
     public void RewardedVideoWatchedInTheShopPaysFifty()
     {
@@ -122,7 +124,20 @@ public class ShopTests : System.IDisposable
         Assert.False(GameObject.Find("Video").GetComponent<Button>().interactable);
         Player.Do("wait " + (AdNetwork.RewardedVideo.Length + 1));
         Assert.Equal(300, PlayerPrefs.GetInt("HaveMoney"));
+        Assert.Equal("300", MoneyShown);
         Assert.True(GameObject.Find("Video").GetComponent<Button>().interactable);
+    }
+
+    [Fact]
+    public void RewardedVideoClosedEarlyPaysNothingAndReenablesTheButton()
+    {
+        OpenShop(250);
+        Player.Do("tap Video");
+        Player.Do("wait 3");
+        AdNetwork.RewardedVideo.CloseEarly();
+        Player.Do("wait " + AdNetwork.RewardedVideo.Length);
+        Assert.True(GameObject.Find("Video").GetComponent<Button>().interactable);
+        Assert.Equal(250, PlayerPrefs.GetInt("HaveMoney"));
     }
 
     [Fact]
@@ -135,6 +150,6 @@ public class ShopTests : System.IDisposable
         Player.Do("tap Coins500");
         Player.Do("wait 1");
         Assert.Equal(750, PlayerPrefs.GetInt("HaveMoney"));
-        Assert.Contains("750", Player.Do("look"));
+        Assert.Equal("750", MoneyShown);
     }
 }
