@@ -363,6 +363,8 @@ public class FinalBattleTutorialManager : MonoBehaviour
     }
         public void Skip()
     {
+        TweenController.TweenKill(delayTween);
+        TweenController.TweenKill(delayedCallTween);
         LevelManager.FinalBattleTutorialComplete();
         SceneLoader.Instance.SwitchToScene(Scenes.FinalBattle);
     }

@@ -63,6 +63,8 @@ public class FinalBattleTests
         Player.Do("wait 1");
         Assert.Equal("FinalBattle", Player.Scene);
         Assert.True(LevelManager.IsFinalBattleTutorialComplete);
+        Player.Do("wait 1");
+        Assert.DoesNotContain("n-17", Player.Do("look"));
     }
 
     [Fact]
