@@ -144,6 +144,7 @@ public class MonstersManager : MonoBehaviour
     {
         UIManagerFinalBattle.OnPause -= Pause;
         UIManagerFinalBattle.OnPlay -= Play;
+        TweenController.TweenKill(waitSpawnWaveTween);
     }
 
     private void Pause()
@@ -176,8 +177,8 @@ public class MonstersManager : MonoBehaviour
     private void MonsterSpawnCHeck()
     {
         SpawnMonster(LineSelection());
-        // Each spawn schedules the next one; killing this tween through SpawnEnd is the only thing
-        // that stops the loop.
+        // Each spawn schedules the next one; killing this tween through SpawnEnd or OnDisable is
+        // what stops the loop.
         waitSpawnWaveTween = DOVirtual.DelayedCall(monsterSpawnInterval, MonsterSpawnCHeck);
     }
 

@@ -163,6 +163,9 @@ public class FinalBattleTests
         Assert.True(Shown("EndGameMenu"));
         Assert.Equal(2, Event(GAProgressionStatus.Fail, "Effort").Score);
         Assert.Equal(0, LevelManager.Instance.FailQuantity);
+        Player.Do("tap Exit");
+        Player.Do("wait 5");
+        Assert.Empty(Object.FindObjectsOfType<Monster>());
     }
 
     [Fact]
