@@ -309,6 +309,7 @@ public class Monster : MonoBehaviour
         }
 
         isDeath = true;
+        TweenController.TweenKill(stanTween);
         mainAnimation.state.SetAnimation(0, "Death", false);
 
         monstersManager.RemoveMonsterAtLine(spawnLine);
@@ -323,6 +324,7 @@ public class Monster : MonoBehaviour
         mainAnimation.state.SetAnimation(0, "PushBack", false);
 
         isStan = true;
+        TweenController.TweenKill(stanTween);
         // The stun lasts a fixed 2 s whatever repulsionTime is, and StanEnd turns the collider
         // back on.
         stanTween = DOVirtual.DelayedCall(2f, StanEnd);

@@ -81,6 +81,9 @@ public class FinalBattleTests
         Player.Do("wait 1.5");
         Assert.True(monster.transform.position.x > x);
         Assert.True(Energy > 0);
+        Player.Do("tap " + Heroes[lane]);
+        Player.Do("wait 2");
+        Assert.False(monster.gameObject.activeSelf);
 
         int empty = (lane + 1) % 4, before = Monsters(empty).Length;
         Player.Do("tap " + Heroes[empty]);
