@@ -148,7 +148,7 @@ public class Bulets : MonoBehaviour
 
     protected void HitReaction()
     {
-        hitEffect = hitEffectsPool.GetPooledObject();
+        GameObject hitEffect = hitEffectsPool.GetPooledObject();
         hitEffect.transform.position = transform.position;
         hitEffect.SetActive(true);
         isPause = true;
@@ -156,8 +156,6 @@ public class Bulets : MonoBehaviour
         DOVirtual.DelayedCall(1, () =>
         {
             hitEffect.SetActive(false);
-            hitEffect = null;
-            gameObject.SetActive(false);
         });
     }
 

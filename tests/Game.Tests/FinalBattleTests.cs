@@ -90,6 +90,14 @@ public class FinalBattleTests
         Player.Do("wait 2.5");
         Assert.Equal(0, Energy);
         Assert.True(Monsters(empty).Length >= before + 3);
+
+        // A missed shot's bullet, handed out again at once, is not switched off in flight.
+        int far = Enumerable.Range(0, 4).First(l => Monsters(l).Length == 0);
+        Player.Do("tap " + Heroes[far]);
+        Player.Do("wait 1.3");
+        Player.Do("tap " + Heroes[far]);
+        Player.Do("wait 0.6");
+        Assert.NotEmpty(Object.FindObjectsOfType<BuletFinalBattle>());
     }
 
     [Fact]
