@@ -78,7 +78,7 @@ public class FailMenuManager : MonoBehaviour
     private void MoneyInit()
     {
         haveMoney = PlayerPrefs.GetInt("HaveMoney", 0);
-        moneyPanel.SetMoney(haveMoney);
+        moneyPanel.SetMoney(haveMoney).SetUpdate(true);
     }
 
     public void ContinueGameCheck()

@@ -160,6 +160,7 @@ public class FinalBattleTests
         OpenBattle();
         Player.Do("wait 25");
         Assert.True(Shown("FailMenu"));
+        Assert.Equal("250", Driver.Find("Money").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal(0, Event(GAProgressionStatus.Fail, "Effort").Score);
         Player.Do("tap Continue");
         Player.Do("wait 1");
