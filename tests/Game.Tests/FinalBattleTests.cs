@@ -63,6 +63,8 @@ public class FinalBattleTests
         Player.Do("wait 1");
         Assert.Equal("FinalBattle", Player.Scene);
         Assert.True(LevelManager.IsFinalBattleTutorialComplete);
+        Player.Do("wait 1");
+        Assert.DoesNotContain("n-17", Player.Do("look"));
     }
 
     [Fact]
@@ -79,12 +81,23 @@ public class FinalBattleTests
         Player.Do("wait 1.5");
         Assert.True(monster.transform.position.x > x);
         Assert.True(Energy > 0);
+        Player.Do("tap " + Heroes[lane]);
+        Player.Do("wait 2");
+        Assert.False(monster.gameObject.activeSelf);
 
         int empty = (lane + 1) % 4, before = Monsters(empty).Length;
         Player.Do("tap " + Heroes[empty]);
         Player.Do("wait 2.5");
         Assert.Equal(0, Energy);
         Assert.True(Monsters(empty).Length >= before + 3);
+
+        // A missed shot's bullet, handed out again at once, is not switched off in flight.
+        int far = Enumerable.Range(0, 4).First(l => Monsters(l).Length == 0);
+        Player.Do("tap " + Heroes[far]);
+        Player.Do("wait 1.3");
+        Player.Do("tap " + Heroes[far]);
+        Player.Do("wait 0.6");
+        Assert.NotEmpty(Object.FindObjectsOfType<BuletFinalBattle>());
     }
 
     [Fact]
@@ -151,6 +164,7 @@ public class FinalBattleTests
         OpenBattle();
         Player.Do("wait 25");
         Assert.True(Shown("FailMenu"));
+        Assert.Equal("250", Driver.Find("Money").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal(0, Event(GAProgressionStatus.Fail, "Effort").Score);
         Player.Do("tap Continue");
         Player.Do("wait 1");
@@ -165,6 +179,9 @@ public class FinalBattleTests
         Assert.True(Shown("EndGameMenu"));
         Assert.Equal(2, Event(GAProgressionStatus.Fail, "Effort").Score);
         Assert.Equal(0, LevelManager.Instance.FailQuantity);
+        Player.Do("tap Exit");
+        Player.Do("wait 5");
+        Assert.Empty(Object.FindObjectsOfType<Monster>());
     }
 
     [Fact]
