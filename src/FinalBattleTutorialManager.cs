@@ -363,6 +363,7 @@ public class FinalBattleTutorialManager : MonoBehaviour
     }
         public void Skip()
     {
+        AudioController.ReleaseStreams();
         TweenController.TweenKill(delayTween);
         TweenController.TweenKill(delayedCallTween);
         LevelManager.FinalBattleTutorialComplete();

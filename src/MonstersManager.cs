@@ -145,6 +145,7 @@ public class MonstersManager : MonoBehaviour
         UIManagerFinalBattle.OnPause -= Pause;
         UIManagerFinalBattle.OnPlay -= Play;
         TweenController.TweenKill(waitSpawnWaveTween);
+        DOTween.Kill(this);
     }
 
     private void Pause()
@@ -396,7 +397,7 @@ public class MonstersManager : MonoBehaviour
         for (int i = 0; i < monstersOnWaveAmount; i++)
         {
             // Wave monsters go through Spawn, so each one also speeds up the normal spawning.
-            DOVirtual.DelayedCall(i * intervalNewMonsterOnWave, () => Spawn(line));
+            DOVirtual.DelayedCall(i * intervalNewMonsterOnWave, () => Spawn(line)).SetId(this);
         }
     }
     //=============================================

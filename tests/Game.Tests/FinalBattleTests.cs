@@ -63,6 +63,7 @@ public class FinalBattleTests
         Player.Do("wait 1");
         Assert.Equal("FinalBattle", Player.Scene);
         Assert.True(LevelManager.IsFinalBattleTutorialComplete);
+        Assert.DoesNotContain("n-16", Player.Do("look"));
         Player.Do("wait 1");
         Assert.DoesNotContain("n-17", Player.Do("look"));
     }
@@ -118,6 +119,14 @@ public class FinalBattleTests
         Player.Do("tap Resume");
         Player.Do("wait 1.5");
         Assert.True(monster.transform.position.x < x && TimeManager.Instance.GetTime > clock);
+
+        // Neither the spawning nor a wave sent by a miss follows the player out of the battle.
+        Player.Do("tap " + Heroes[Enumerable.Range(0, 4).First(l => Monsters(l).Length == 0)]);
+        Player.Do("wait 0.8");
+        Player.Do("tap Pause");
+        Player.Do("tap Exit");
+        Player.Do("wait 3");
+        Assert.Empty(Object.FindObjectsOfType<Monster>());
     }
 
     [Fact]
