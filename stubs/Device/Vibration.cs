@@ -1,5 +1,5 @@
 // Stand-in for the device vibration plugin (Vibration.Vibrate), for the game's scripts to build
-// and run without a device. Nothing shakes: it prints, counts and keeps each vibration.
+// and run without a device. Nothing shakes: it prints and counts each vibration and keeps the last one.
 using UnityEngine;
 
 public static class Vibration
