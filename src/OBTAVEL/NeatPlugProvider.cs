@@ -352,7 +352,7 @@ namespace OBTAVEL
 
                 LoadBanner(true);
             }
-            if (this.ad_pos != ad_pos)
+            if (banner_position != ConvertPosition(ad_pos))
             {
                 this.ad_pos = ad_pos;
 

@@ -136,21 +136,21 @@ namespace OBTAVEL.ADS {
 			NextFrameCall.SavePrefs();
 		}
 
-		public static void ReadFromString(this float target, string val) {
+		public static void ReadFromString(ref this float target, string val) {
 			float result;
 			if(float.TryParse(val, out result)) {
 				target = result;
 			}
 		}
 
-		public static void ReadFromString(this bool target, string val) {
+		public static void ReadFromString(ref this bool target, string val) {
 			bool result;
 			if(!string.IsNullOrEmpty(val) && bool.TryParse(val, out result)) {
 				target = result;
 			}
 		}
 
-		public static void ReadFromString(this int target, string val) {
+		public static void ReadFromString(ref this int target, string val) {
 			int result;
 			if(!string.IsNullOrEmpty(val) && int.TryParse(val, out result)) {
 				target = result;

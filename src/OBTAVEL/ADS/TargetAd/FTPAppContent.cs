@@ -17,7 +17,9 @@ namespace OBTAVEL.ADS.TargetAd
             start = str.IndexOf("&#", start);
             while (start > -1)
             {
-                var count = str.IndexOf(";", start) - start + 1;
+                var end = str.IndexOf(";", start);
+                if (end < 0) break;
+                var count = end - start + 1;
                 str = str.Remove(start, count);
                 start = str.IndexOf("&#", start);
             }

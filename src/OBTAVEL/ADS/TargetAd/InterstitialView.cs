@@ -105,7 +105,7 @@ namespace OBTAVEL.ADS.TargetAd
             // secondsLeft is already negative by now.
             secondsLeft = 1;
 
-            DelayedCallHandler.Invoke(this, HideInfoGroup, 5f, true, true);
+            bottomPanelDelay = DelayedCallHandler.Invoke(this, HideInfoGroup, 5f, true, true);
 
             var canvasSize = ServiceContainer.canvas.sizeDelta;
             float targetHeight = canvasSize.y * 0.17f;

@@ -179,6 +179,11 @@ namespace OBTAVEL.ADS.TargetAd
         /// </summary>
         public void StartLoadContent()
         {
+            if (TargetAdManager.contentData.Count == 0)
+            {
+                adapter.OnInterAdFailedToLoad(ERROR_CODE_NO_FILL);
+                return;
+            }
             bool canLoad;
             if (settings.content == AdContent.StaticOnly)
             {
@@ -316,8 +321,18 @@ namespace OBTAVEL.ADS.TargetAd
             }
             else if (result == System.Net.HttpStatusCode.NotFound)
             {
-                // A missing file moves on to the next app on the following frame.
-                NextFrameCall.Add(TryLoadNext);
+                // A missing file moves on to the next app on the following frame, until the
+                // search is back at the app it started from: then no app could be loaded.
+                if (TargetAdManager.contentData.GetIndex(settings.model) == startSearchContetnIndex)
+                {
+                    cachedApp = null;
+                    appModel = null;
+                    adapter.OnInterAdFailedToLoad(ERROR_CODE_NO_FILL);
+                }
+                else
+                {
+                    NextFrameCall.Add(TryLoadNext);
+                }
             }
             else 
             {
