@@ -412,6 +412,7 @@ public class MonstersManager : MonoBehaviour
     public void SpawnEnd()
     {
         TweenController.TweenKill(waitSpawnWaveTween);
+        DOTween.Kill(this);
     }
 
     //Зупинка монстра (Викликається після перетину монстрами позначки, при якій кот повинен продовжувати йти рядом із монстром)
