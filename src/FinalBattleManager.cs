@@ -58,7 +58,10 @@ public class FinalBattleManager : MonoBehaviour
         WorldInit();
         startKatScene();
         // Fail count is zero-based, so the first try is reported as attempt 1.
-        GameAnalyticsMessageCreator.StartLevel(GameEventsManager.LevelType.Booss, LevelManager.Instance.FailQuantity + 1);
+        if (LevelManager.Instance != null)
+        {
+            GameAnalyticsMessageCreator.StartLevel(GameEventsManager.LevelType.Booss, LevelManager.Instance.FailQuantity + 1);
+        }
         #region Подписка на события
 
         EnergyVisualize.OnMissBulet += MissBullet;
