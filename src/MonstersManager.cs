@@ -151,11 +151,13 @@ public class MonstersManager : MonoBehaviour
     private void Pause()
     {
         TweenController.TweenPause(waitSpawnWaveTween);
+        DOTween.Pause(this);
     }
 
     private void Play()
     {
         TweenController.TweenPlay(waitSpawnWaveTween);
+        DOTween.Play(this);
     }
 
     public void RateChange(int i, float value)

@@ -31,6 +31,38 @@ namespace DG.Tweening
             return n;
         }
 
+        /// <summary>Pauses every tween whose id or target is targetOrId; returns how many.</summary>
+        public static int Pause(object targetOrId)
+        {
+            int n = 0;
+            foreach (Tween t in DOTweenManager.All)
+            {
+                if (!t.active) continue;
+                if (Equals(t.id, targetOrId) || ReferenceEquals(t.target, targetOrId))
+                {
+                    t.Pause();
+                    n++;
+                }
+            }
+            return n;
+        }
+
+        /// <summary>Plays every tween whose id or target is targetOrId; returns how many.</summary>
+        public static int Play(object targetOrId)
+        {
+            int n = 0;
+            foreach (Tween t in DOTweenManager.All)
+            {
+                if (!t.active) continue;
+                if (Equals(t.id, targetOrId) || ReferenceEquals(t.target, targetOrId))
+                {
+                    t.Play();
+                    n++;
+                }
+            }
+            return n;
+        }
+
         public static int KillAll(bool complete = false)
         {
             List<Tween> all = DOTweenManager.All;

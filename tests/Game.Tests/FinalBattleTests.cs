@@ -120,10 +120,14 @@ public class FinalBattleTests
         Player.Do("wait 1.5");
         Assert.True(monster.transform.position.x < x && TimeManager.Instance.GetTime > clock);
 
-        // Neither the spawning nor a wave sent by a miss follows the player out of the battle.
-        Player.Do("tap " + Heroes[Enumerable.Range(0, 4).First(l => Monsters(l).Length == 0)]);
+        // A wave sent by a miss waits out the pause; neither it nor the spawning follows the
+        // player out of the battle.
+        int empty = Enumerable.Range(0, 4).First(l => Monsters(l).Length == 0);
+        Player.Do("tap " + Heroes[empty]);
         Player.Do("wait 0.8");
         Player.Do("tap Pause");
+        Player.Do("wait 3");
+        Assert.Single(Monsters(empty));
         Player.Do("tap Exit");
         Player.Do("wait 3");
         Assert.Empty(Object.FindObjectsOfType<Monster>());
