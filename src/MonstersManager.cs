@@ -151,11 +151,13 @@ public class MonstersManager : MonoBehaviour
     private void Pause()
     {
         TweenController.TweenPause(waitSpawnWaveTween);
+        DOTween.Pause(this);
     }
 
     private void Play()
     {
         TweenController.TweenPlay(waitSpawnWaveTween);
+        DOTween.Play(this);
     }
 
     public void RateChange(int i, float value)
@@ -412,6 +414,7 @@ public class MonstersManager : MonoBehaviour
     public void SpawnEnd()
     {
         TweenController.TweenKill(waitSpawnWaveTween);
+        DOTween.Kill(this);
     }
 
     //Зупинка монстра (Викликається після перетину монстрами позначки, при якій кот повинен продовжувати йти рядом із монстром)
