@@ -81,7 +81,7 @@ public class LevelSelectCamera : MonoBehaviour {
     }
     public void SetState(Vector3 pos, float ortoSize) {
         transform.position = new Vector3(pos.x, pos.y, transform.position.z);
-        mainCamera.orthographicSize = ortoSize;
+        (mainCamera != null ? mainCamera : GetComponent<Camera>()).orthographicSize = ortoSize;
     }
     /// <summary>
     /// Kills all running tweens before snapping back, so no tween later overwrites the reset
@@ -91,7 +91,7 @@ public class LevelSelectCamera : MonoBehaviour {
         foreach(Tween moveTween in moveTweens) {
             TweenController.TweenKill(moveTween);
         }
-        TweenController.TweenKill(scaleTween);
+        DOTween.Kill(mainCamera != null ? mainCamera : GetComponent<Camera>());
         // 5 is the base orthographic size before the aspect factor, e.g. factor 1.2 gives 6.
         SetState(new Vector3(0,0,0), 5f*sizeParametr);
     }
