@@ -42,6 +42,7 @@ public class PersonIcon : MonoBehaviour
 
 	public void ActivatePersonIcon(int persNmbr)
 	{
+		TweenController.TweenKill(fadeTween);
 		icon.gameObject.SetActive(true);
 		SplintsActive(0f);
 		// A sprite is assigned only if none is set, so an earlier sprite is kept.
