@@ -302,6 +302,7 @@ public class UIManager : MonoBehaviour {
     }
 
     public void SkipButtonActivate() {
+        skipButton.interactable = true;
         skipButton.gameObject.SetActive(true);
         moveTweens.Add(skipButton.transform.DOScale(1, buttonsScaleTime).SetEase(Ease.InQuad));
     }
