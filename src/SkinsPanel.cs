@@ -28,18 +28,19 @@ public class SkinsPanel : MonoBehaviour
 		shopManager = ShopManager.Instance;
 		skinsManager = SkinsManager.Instance;
 		heroOnShop = HeroOnShop.Instance;
-		ShopManager.OnHeroChange += ChangeSkinsStyle;
 		SkinsVariableInit();
 		ChangeSkinsStyle();
 		CheckUnlockSkins();
 	}
 	private void OnEnable()
 	{
+		ShopManager.OnHeroChange += ChangeSkinsStyle;
 		ShopUIManager.touchEnable += CheckTouchSubscribe;
 	}
 	private void OnDisable()
 	{
 		ShopManager.OnHeroChange -= ChangeSkinsStyle;
+		ShopUIManager.touchEnable -= CheckTouchSubscribe;
 		// Tracks whether CheckSwipe is attached, so OnDisable detaches only what was attached.
 		if (isTouchSubscribe)
 		{
