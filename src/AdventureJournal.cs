@@ -768,8 +768,8 @@ public class AdventureJournal : MonoBehaviour
     /// </summary>
     private void DefaultJournalActive()
     {
-        PageActive();
         swipeType = "none";
+        PageActive();
         TouchSubscribe();
     }
 
