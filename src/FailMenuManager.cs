@@ -145,7 +145,7 @@ public class FailMenuManager : MonoBehaviour
         {
             ContinueGame();
         });
-        SetButtonPosition(continueButton, rewardedVideoButtonPositions[0].position, buttonsMoveTime, buttonsMoveEase);
+        SetButtonPosition(continueButton, continueButtonPositions[1].position, buttonsMoveTime, buttonsMoveEase);
 
         // Saved right away, so the spend persists even if the continue is interrupted.
         PlayerPrefs.SetInt("HaveMoney", haveMoney);
