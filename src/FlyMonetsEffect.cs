@@ -189,7 +189,7 @@ public class FlyMonetsEffect : MonoBehaviour
     // keyboard
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.S))
+        if (Application.isEditor && Input.GetKeyDown(KeyCode.S))
         {
             StartEffect();
         }
