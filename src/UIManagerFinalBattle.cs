@@ -216,6 +216,7 @@ public class UIManagerFinalBattle : MonoBehaviour
 
     public void SkipButtonActivate()
     {
+        skipButton.interactable = true;
         skipButton.gameObject.SetActive(true);
         skipButton.transform.DOScale(1, buttonsScaleTime).SetEase(Ease.InQuad);
     }
