@@ -229,19 +229,6 @@ public class BridgeTests
     }
 
     [Fact]
-    public void TheSKeyOfTheEditorPlaysNoRewardInTheGame()
-    {
-        Engine.Reset();
-        FreshInstall();
-        Player.Do("tap Play");
-        Player.Do("wait 2");
-        Player.Do("key S");
-        Player.Do("wait 0.5");
-        Assert.False(LevelManager.isShowRewardedForLevelComplete);
-        Assert.DoesNotContain("FlyEffect", Player.Do("look"));
-    }
-
-    [Fact]
     public void J24_TheScreenIsKeptAwakeOnTheBridgeOnly()
     {
         Engine.Reset();

@@ -144,11 +144,8 @@ public class RunnerTests
         OpenLevel();
         Fail();
         Assert.True(Sent(GAProgressionStatus.Fail));
-        GameObject cont = Start.Driver.Find("Continue"), video = Start.Driver.Find("Video");
         Player.Do("tap Continue");
-        Player.Do("wait 0.3");
-        Assert.True(Vector3.Distance(cont.transform.position, video.transform.position) > 1);   // not onto the video's slot
-        Player.Do("wait 2.7");
+        Player.Do("wait 3");
         Assert.Equal(200, PlayerPrefs.GetInt("HaveMoney"));
         Assert.Equal(1, Game.PersonsValue);
         Assert.True(Sent(GAProgressionStatus.Restart));

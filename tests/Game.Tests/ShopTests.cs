@@ -101,7 +101,6 @@ public class ShopTests : System.IDisposable
     {
         OpenShop(0);
         SkinsManager.Instance.AddChest();
-        Random.InitState(1);                            // rolls a gun skin
         Player.Do("tap Chest");
         Player.Do("wait 6");
         var won = SkinsManager.Instance.HeroSkins.SelectMany((h, i) =>
