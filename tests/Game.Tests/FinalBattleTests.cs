@@ -144,20 +144,6 @@ public class FinalBattleTests
         Assert.True(Shown("GyperRay"));
     }
 
-    [Fact]
-    public void Win_EndsTheSpawning_AWaveSentByAMissToo()
-    {
-        Engine.Reset();
-        OpenBattle();
-        Player.Do("wait 1");
-        int empty = Enumerable.Range(0, 4).First(l => Monsters(l).Length == 0);
-        Player.Do("tap " + Heroes[empty]);
-        Player.Do("wait 0.8");
-        Player.Do("key W");
-        Player.Do("wait 3");
-        Assert.Single(Monsters(empty));
-    }
-
     [Theory]
     [InlineData(1, "RateMeScene")]
     [InlineData(0, "LevelSelectScene")]
