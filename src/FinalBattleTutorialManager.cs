@@ -87,6 +87,10 @@ public class FinalBattleTutorialManager : MonoBehaviour
         // into the next scene.
         Time.timeScale = 1f;
         FingerManager.KillAll();
+        // The pending narration steps, energy alarm and wave spawns must not run into the next scene.
+        TweenController.TweenKill(delayTween);
+        TweenController.TweenKill(delayedCallTween);
+        DOTween.Kill(this);
     }
     private void OnDestroy()
     {
@@ -312,8 +316,8 @@ public class FinalBattleTutorialManager : MonoBehaviour
                 isFingerActive = false;
                 fingerTutorial.Hide();
                 PlayTutorial();
-            });
-        });
+            }).SetId(this);
+        }).SetId(this);
     }
     public void FingerHide()
     {
@@ -343,13 +347,15 @@ public class FinalBattleTutorialManager : MonoBehaviour
         {
             // Spawn times are i * intervalNewMonsterOnWave, e.g. with an interval of 0.5 the four
             // monsters appear at 0, 0.5, 1 and 1.5 seconds.
-            DOVirtual.DelayedCall(i * intervalNewMonsterOnWave, Spawn);
+            DOVirtual.DelayedCall(i * intervalNewMonsterOnWave, Spawn).SetId(this);
         }
     }
     private void Spawn()
     {
         // Each call takes the next unspawned monster; a second miss while a wave is running queues
-        // more calls than there are entries.
+        // more calls than there are entries, and those past the last one do nothing.
+        if (activeMonstersOnWave == monstersOnWave.Length)
+            return;
         monstersOnWave[activeMonstersOnWave].SetActive(true);
         activeMonstersOnWave++;
 
@@ -366,6 +372,7 @@ public class FinalBattleTutorialManager : MonoBehaviour
         AudioController.ReleaseStreams();
         TweenController.TweenKill(delayTween);
         TweenController.TweenKill(delayedCallTween);
+        DOTween.Kill(this);
         LevelManager.FinalBattleTutorialComplete();
         SceneLoader.Instance.SwitchToScene(Scenes.FinalBattle);
     }

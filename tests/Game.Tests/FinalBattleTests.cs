@@ -201,4 +201,21 @@ public class FinalBattleTests
         Assert.True(AdNetwork.Banner.IsShown);
         Assert.Equal(new Vector2(320, 50), ManagerGoogle.Instance.BannerSize);
     }
+
+    // The tutorial's pending steps stay with it: skipped while a miss's wave comes, the battle is not left for another one.
+    [Fact]
+    public void Tutorial_SkippedDuringTheMissWave_TheBattleStays()
+    {
+        Engine.Reset();
+        Player.StartGame();
+        Player.Open(global::Scenes.FinalBattleTutorial);
+        Player.Do("wait 4.2");
+        foreach (string hero in Heroes) { Player.Do("tap " + hero); Player.Do("wait 1.5"); }
+        Player.Do("wait 1.2");
+        Player.Do("tap OrangeHero");
+        Player.Do("wait 2.5");
+        Player.Do("tap SkipTutorial");
+        Player.Do("wait 8");
+        Assert.Equal("FinalBattle", Player.Scene);
+    }
 }
