@@ -76,14 +76,17 @@ public class HeroOnTutorial : MonoBehaviour {
 
 	void OnDisable() {
 		EasyTouch.On_TouchStart -= On_TouchStart;
-		// Spine handlers are added in Start but removed here, so re-enabling the object leaves
-		// them unsubscribed.
-		heroAnimation.state.Event -= State_Event;
-		heroAnimation.state.Complete -= State_Complete;
 		FinalBattleTutorialManager.OnEndGame -= EndGame;
 		FinalBattleTutorialManager.OnStop -= Pause;
 		FinalBattleTutorialManager.OnPlay -= Play;
 		FinalBattleTutorialManager.OnShotEnable -= ShootEnable;
+	}
+
+	void OnDestroy() {
+		// Spine handlers are added once in Start, so they are removed only here: a hero disabled
+		// and enabled again keeps them.
+		heroAnimation.state.Event -= State_Event;
+		heroAnimation.state.Complete -= State_Complete;
 	}
 
 
