@@ -81,12 +81,16 @@ public class MonsterOnTutorial : MonoBehaviour
     {
         isPause = true;
         mainAnimation.state.TimeScale = 0f;        
+        TweenController.TweenPause(repulsionTween);
+        TweenController.TweenPause(stanTween);
     }
 
     void Play()
     {
         isPause = false;
         mainAnimation.state.TimeScale = 1f;  
+        TweenController.TweenPlay(repulsionTween);
+        TweenController.TweenPlay(stanTween);
     }
 
     void StopSelf()
