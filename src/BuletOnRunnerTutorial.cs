@@ -3,8 +3,8 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 /// <summary>
-/// Tutorial bullet: the empty OnEnable and OnDisable overrides replace the base behaviour on enable
-/// and disable.
+/// Tutorial bullet: the OnEnable and OnDisable overrides replace the base behaviour on enable and
+/// disable; OnEnable only lets a bullet frozen by its last hit move again.
 /// </summary>
 public class BuletOnRunnerTutorial : BuletOnRunner
 {
@@ -15,7 +15,7 @@ public class BuletOnRunnerTutorial : BuletOnRunner
 	}
 
 	protected override void OnEnable() {
-		
+		isPause = false;
 	}
 
 	protected override void OnDisable() {
