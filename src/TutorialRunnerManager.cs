@@ -469,7 +469,12 @@ public class TutorialRunnerManager : MonoBehaviour
     {
         shieldIconObj.SetActive(true);
 
+        // Each pickup starts a full shield with a single drain loop.
+        shieldIcon.fillAmount = 1;
+
         isShieldActive = true;
+
+        CancelInvoke("VisualizationShieldIcon");
 
         VisualizationShieldIcon();
     }
