@@ -483,7 +483,8 @@ public class PlayerControlTutorial : MonoBehaviour {
 
     private void Attack()
     {
-        if (!isFail) 
+        // isAttack is also the landing lock: a press during the landing or a shot is ignored.
+        if (!isFail && !isAttack) 
         {
             isAttack = true;
             // Forces normal speed so the shot plays even if the time scale was set to 0 by Pause
