@@ -160,6 +160,14 @@ public class TutorialRunnerManager : MonoBehaviour
                 tutorials[completeTutorialsCount].Invoke();
             }
         }
+
+        // Walking and the shield drain run every fixed step, so they keep their speed at any frame
+        // rate (a delayed call runs at most once a frame).
+        if(isFirstContact)
+            Walking();
+
+        if(isShieldActive)
+            VisualizationShieldIcon();
     }
 
     /// <summary>
@@ -181,8 +189,7 @@ public class TutorialRunnerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Call once. Each Walking call reschedules itself, so a second start would add a second loop
-    /// and double the speed.
+    /// Takes the first step; FixedUpdate walks on from here.
     /// </summary>
     public void WalkingStart()
     {
@@ -198,8 +205,8 @@ public class TutorialRunnerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Loops every fixedDeltaTime on scaled time and stops only once isEndTutorial is set. Pauses
-    /// skip movement but keep the loop alive.
+    /// Runs every fixed step once walking has started and moves nothing once isEndTutorial is set.
+    /// Pauses skip movement.
     /// </summary>
     void Walking()
     {
@@ -210,8 +217,6 @@ public class TutorialRunnerManager : MonoBehaviour
         {
             PersWalking();
         }
-
-        Invoke("Walking", Time.fixedDeltaTime);
     }
 
     void PersWalking()
@@ -469,18 +474,16 @@ public class TutorialRunnerManager : MonoBehaviour
     {
         shieldIconObj.SetActive(true);
 
-        // Each pickup starts a full shield with a single drain loop.
+        // Each pickup starts a full shield.
         shieldIcon.fillAmount = 1;
 
         isShieldActive = true;
-
-        CancelInvoke("VisualizationShieldIcon");
 
         VisualizationShieldIcon();
     }
 
     /// <summary>
-    /// Repeats every fixedDeltaTime while the shield is on. While paused, the fill does not drain.
+    /// Runs every fixed step while the shield is on. While paused, the fill does not drain.
     /// </summary>
     void VisualizationShieldIcon()
     {
@@ -488,8 +491,6 @@ public class TutorialRunnerManager : MonoBehaviour
         {
             if(!isPause)
                 FillAmountReduce(shieldIcon, shieldTime);
-
-            Invoke("VisualizationShieldIcon", Time.fixedDeltaTime);
         }
     }
 
