@@ -62,7 +62,12 @@ public class Hero : MonoBehaviour
         FinalBattleManager.WinStation -= WinStation;
         FinalBattleManager.OnGyperRayLaunch -= EndGame;
         FinalBattleManager.OnGyperRayLaunch -= ShieldActive;
+    }
 
+    private void OnDestroy()
+    {
+        // Spine handlers are added once in Start, so they are removed only here: a hero disabled
+        // and enabled again keeps them.
         heroAnimation.state.Event -= State_Event;
         heroAnimation.state.Complete -= State_Complete;
     }
