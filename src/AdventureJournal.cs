@@ -363,13 +363,13 @@ public class AdventureJournal : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens pages 0 to CompleteLevelsCountOnGrade inclusive. While a new level is being unlocked,
-    /// the last of them stays closed so the unlock animation can open it. pages must be longer than
-    /// that count.
+    /// Opens pages 0 to CompleteLevelsCountOnGrade inclusive, or every page once the count is full.
+    /// While a new level is being unlocked, the last of them stays closed so the unlock animation
+    /// can open it.
     /// </summary>
     public void CheckOpenLevels()
     {
-        for (int i = 0; i <= levelManager.CompleteLevelsCountOnGrade; i++)
+        for (int i = 0; i <= levelManager.CompleteLevelsCountOnGrade && i < pages.Length; i++)
         {          
             if (!levelManager.IsOpenNewLevel)
             {
@@ -385,7 +385,7 @@ public class AdventureJournal : MonoBehaviour
 
     public void CloseLevels()
     {
-        for (int i = 0; i <= levelManager.CompleteLevelsCountOnGrade; i++)
+        for (int i = 0; i <= levelManager.CompleteLevelsCountOnGrade && i < pages.Length; i++)
         {
             pages[i].CloseLevel();
         }

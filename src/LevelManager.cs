@@ -353,15 +353,17 @@ public class LevelManager : MonoBehaviour {
     /// </summary>
     public void LevelComplete() {
         isCompleteSelectedLevel = true;
-        // With 10 levels the count can reach 9 here; once it is 9, completing any level marks the
-        // whole game complete instead.
+        // With 10 levels the count reaches 9 here by opening levels; once it is 9, finishing the
+        // last level makes it 10 and marks the whole game complete instead.
         if(completeLevelsCountOnGrade[(int)selectJournalGrade]<levelParams.Count-1) {
             if((int)selectedLevel >= completeLevelsCountOnGrade[(int)selectJournalGrade]) {
                 completeLevelsCountOnGrade[(int)selectJournalGrade]++;
                 isOpenNewLevel = true;
                 PlayerPrefs.SetInt("Grade_" + (int)selectJournalGrade + "_completeLevelsCount", completeLevelsCountOnGrade[(int)selectJournalGrade]);
             }
-        }else if(!isGameComplete){
+        }else if((int)selectedLevel >= completeLevelsCountOnGrade[(int)selectJournalGrade]){
+            completeLevelsCountOnGrade[(int)selectJournalGrade]++;
+            PlayerPrefs.SetInt("Grade_" + (int)selectJournalGrade + "_completeLevelsCount", completeLevelsCountOnGrade[(int)selectJournalGrade]);
             isGameComplete = true;
             PlayerPrefs.SetInt("isGameComplete", 1);
         }

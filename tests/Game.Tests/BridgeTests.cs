@@ -179,6 +179,8 @@ public class BridgeTests
 
         for (int n = 2; n <= 9; n++) WinLevel(n, 50f);
         Assert.True(LevelButton(10));
+        WinLevel(9, 50f);   // a replay at 9/10 finishes nothing
+        Assert.Equal(0, PlayerPrefs.GetInt("isGameComplete"));
         WinLevel(10, 50f, 1.5f);
         Assert.Equal(1, PlayerPrefs.GetInt("isGameComplete"));
         Assert.StartsWith("n-34", Voice("JournalVoice"));
@@ -190,7 +192,7 @@ public class BridgeTests
         Assert.StartsWith("n-7", Voice("JournalVoice"));
         Player.Do("tap Back");
         Player.Do("wait 1");
-        Assert.Equal(new[] { "0/10", "9/10", "0/10", "0/10" },
+        Assert.Equal(new[] { "0/10", "10/10", "0/10", "0/10" },
             Enumerable.Range(1, 4).Select(i => Find("Journal" + i).GetComponentInChildren<TextMesh>().text));
     }
 
