@@ -385,6 +385,7 @@ public class LevelManager : MonoBehaviour {
         lastSelectedLevel = 0;
         LevelsParamsInit();
         isGameComplete = isRunnerTutorialComplete = isFinalBattleTutorialComplete = false;
+        isCompleteSelectedLevel = isOpenNewLevel = isShowRewardedForLevelComplete = false;
         AdventureJournal.Instance.CheckOpenLevels();
         SceneLoader.Instance.SwitchToScene(Scenes.LevelSelectScene, SceneLoader.TransitionMethod.Default, -1f, UnityEngine.SceneManagement.LoadSceneMode.Single);
     }

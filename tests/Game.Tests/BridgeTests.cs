@@ -202,7 +202,7 @@ public class BridgeTests
         Engine.Reset();
         FreshInstall();
         OpenJournal(3);
-        WinLevel(1, 50f);
+        WinLevel(1, 50f, 0.5f);                        // New game before level 2's unlock has played
         LevelManager.RunnerTutorialComplete();
         Player.Do("tap NewGame");
         Player.Do("wait 2");
@@ -212,6 +212,10 @@ public class BridgeTests
         Assert.Equal(0, LevelManager.Instance.CompleteLevelsOnGrade(Journal.JournalGrade.grade_3));
         Assert.False(LevelManager.IsRunnerTutorialComplete);
         Assert.Equal(0, PlayerPrefs.GetInt("LastSelectedGrade"));
+        Player.Do("tap Skip");
+        OpenJournal(3);                                 // as on a first start: level 1 to choose, no unlock
+        Assert.True(LevelButton(1));
+        Assert.StartsWith("n-7", Voice("JournalVoice"));
     }
 
     [Fact]
