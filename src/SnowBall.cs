@@ -34,9 +34,9 @@ public class SnowBall : DynamicObstacle
 
     void Crash()
     {
-        // The handler is attached to this track entry's End. The unsubscription in SnowBall_End
-        // targets the state's Complete instead, so it does not detach this handler.
-        obstacleAnimation.state.SetAnimation(0, "Crash", false).End += SnowBall_End;
+        // The handler is attached to this track entry's Complete, so the ball hides when the crash
+        // has played, and not when a reuse replaces the entry.
+        obstacleAnimation.state.SetAnimation(0, "Crash", false).Complete += SnowBall_End;
         // The collider is disabled right away so a crashing ball cannot hit another member during
         // the animation.
         colliderObstacle.enabled = false;
@@ -44,7 +44,7 @@ public class SnowBall : DynamicObstacle
 
     private void SnowBall_End(TrackEntry trackEntry)
     {
-        obstacleAnimation.state.Complete -= SnowBall_End;
+        trackEntry.Complete -= SnowBall_End;
         gameObject.SetActive(false);
     }
 

@@ -13,10 +13,11 @@ public class RunnerTests
 
     /// <summary>Level 1 opened from the bridge with a course of bare platforms (a test places the obstacles,
     /// coins and boosters), bars of `score` coins; the narration runs out and the first hero lands.</summary>
-    static void OpenLevel(int score = 10, int money = 250)
+    static void OpenLevel(int score = 10, int money = 250, Journal.JournalGrade journal = Journal.JournalGrade.grade_1)
     {
         Player.StartGame();
         PlayerPrefs.SetInt("HaveMoney", money);
+        LevelManager.SetJournalGrade(journal);
         Level level = LevelManager.Instance.SelectedLevelParams;
         level.staticObstacleChance = level.dynamicObstacleChance = level.hangingObstacleChance = -1;
         level.incNeedSpawnScore = score;
@@ -89,6 +90,19 @@ public class RunnerTests
         Assert.Equal(0, Game.PersonsValue);
         Assert.True(Game.IsEndGame);
         Assert.Contains("Continue", Player.Do("look"));
+    }
+
+    [Fact]
+    public void ShotSnowballCrashesAwayAndRollsAgainWhenReused()
+    {
+        OpenLevel(journal: Journal.JournalGrade.grade_2);   // the winter's rolling snowball
+        GameObject ball = Place("DynamicObstacleType1", 12);
+        Player.Do("tap Attack");
+        Player.Do("wait 1.5");
+        Assert.False(ball.activeSelf);
+        Assert.Same(ball, Place("DynamicObstacleType1", 30));
+        Player.Do("wait 0.5");
+        Assert.True(ball.activeSelf);
     }
 
     [Fact]
