@@ -140,6 +140,7 @@ public class PlatformsControl : MonoBehaviour
 		{
 			ReleseBoosters();
 		}
+		ReleseObstacles();
 	}
 
 	/// <summary>
