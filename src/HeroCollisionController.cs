@@ -31,11 +31,11 @@ public class HeroCollisionController : MonoBehaviour
     {
         float x_pos;
 
-        // The x offset is always non-negative and capped at 1.5: gap 1 gives 0.5, gap 2.5 gives
-        // 1.25, gaps up to 1.5 give 1.5.
+        // The x offset points toward the obstacle: half the gap for gaps up to 1.5, else 1.5. Gap 1
+        // gives 0.5 to the right, an obstacle 2.5 to the left gives -1.5.
         if (playerPosX <= obstalePosX) // когда герой легко/слегка столкунлнся с препятствием
         {
-            if (playerPosX >= (obstalePosX - 1.5f))
+            if (playerPosX < (obstalePosX - 1.5f))
             {
                 x_pos = 1.5f;
             }
@@ -48,11 +48,11 @@ public class HeroCollisionController : MonoBehaviour
         {
             if (playerPosX > (obstalePosX + 1.5f))
             {
-                x_pos = 1.5f;
+                x_pos = -1.5f;
             }
             else
             {
-                x_pos = (playerPosX - obstalePosX) * 0.5f;
+                x_pos = (obstalePosX - playerPosX) * 0.5f;
             }
         }
         return x_pos;
