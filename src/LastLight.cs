@@ -48,9 +48,9 @@ public class LastLight : MonoBehaviour
 
     private void OnDisable()
     {
-        // Unsubscribes only after Disable was called once; otherwise the handler stays attached,
-        // and re-enabling adds it again.
-        if (activate)
+        // Unsubscribes whenever Start or OnEnable has subscribed, so re-enabling adds the handler
+        // only once.
+        if (!isFirstEnable)
         {
             mainAnimation.state.Complete -= State_Complete;
         }
