@@ -1033,9 +1033,11 @@ public class PlayerControl : MonoBehaviour
 
     private void WaitAction(CallBack method, float timeWait)
     {
+        // Only the last delayed action is kept to be killed, so an earlier one still due after a
+        // fail or a win does nothing.
         waitActionTween = DOVirtual.DelayedCall(timeWait, () =>
         {
-            method();
+            if (!isFail && !isEndGame) method();
         });
 
         // Delayed actions share the hero time rate so pauses and slow motion apply to them.

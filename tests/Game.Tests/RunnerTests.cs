@@ -106,6 +106,23 @@ public class RunnerTests
     }
 
     [Fact]
+    public void FollowerHitWithTwoJumpsQueuedDiesAndIsHidden()
+    {
+        OpenLevel();
+        Place("AddPers", 0.5f, 1);
+        Player.Do("wait 1");
+        Transform follower = Game.ActivePersons[1].transform;
+        Player.Do("tap Jump");
+        Player.Do("tap Jump");
+        Player.Do("wait 0.15");                         // the leader is over the bush's height
+        GameObject bush = Place("StaticObstacle", 0, -0.8f);
+        bush.transform.position = follower.position + new Vector3(1f, -0.8f, 0);
+        Player.Do("wait 3");
+        Assert.Equal(1, Game.PersonsValue);
+        Assert.False(follower.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void MemberRecruitedOnTheFifthBarNotBefore()
     {
         OpenLevel(score: 1);
