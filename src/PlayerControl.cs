@@ -735,12 +735,12 @@ public class PlayerControl : MonoBehaviour
         DOVirtual.DelayedCall(needWait, () =>
         {
             // If this hero became the leader while waiting, the copied jump is dropped because the
-            // leader acts on input directly.
+            // leader acts on input directly; either way it no longer waits.
+            waitSaveJumpDouble = false;
             if(persNmbr == 0)
             {
                 return;
             }
-            waitSaveJumpDouble = false;
             float needPosY = JumpPowerToMainHero(); 
             JumpStart(needPosY, SaveJumpTime(needPosY));
         });

@@ -123,6 +123,28 @@ public class RunnerTests
     }
 
     [Fact]
+    public void LastOfTheTeamWaitingOnACopiedJumpLeadsTheNextRecruit()
+    {
+        OpenLevel();
+        Place("AddPers", 0.5f, 1);
+        Player.Do("wait 1");
+        Transform second = Game.ActivePersons[1].transform;
+        Player.Do("tap Jump");
+        Place("AddPers", 0.5f, 1);                      // the third joins while the second's jump is due
+        Player.Do("wait 0.02");
+        Place("DynamicObstacleType1", 1, 1.5f);         // the leader and the second fall before the third jumps
+        Place("StaticObstacle", 0, -0.8f).transform.position = second.position + new Vector3(1f, -0.8f, 0);
+        Player.Do("wait 2");
+        Assert.Equal(1, Game.PersonsValue);
+        Place("AddPers", 0.5f, 1);
+        Player.Do("wait 1");
+        float x = Leader.position.x;
+        Player.Do("wait 1");
+        Assert.Equal(2, Game.ActivePersons.Count);
+        Assert.True(Leader.position.x > x + 3);
+    }
+
+    [Fact]
     public void MemberRecruitedOnTheFifthBarNotBefore()
     {
         OpenLevel(score: 1);
