@@ -375,11 +375,14 @@ public class LevelManager : MonoBehaviour {
         PlayerPrefs.SetFloat("bestTime_" + selectedLevel.ToString() + "_Grade_" + selectJournalGrade.ToString(), newBestTime);
     }
     /// <summary>
-    /// Wipes every saved key, including tutorial flags and grades, and reads the wiped progress
-    /// back into memory.
+    /// Wipes every saved key, including tutorial flags, grades, coins and skins, gives the first
+    /// start's coins again and reads the wiped progress and skins back into memory.
     /// </summary>
     public void NewGame() {
         PlayerPrefs.DeleteAll();
+        MoneyInitializer.MoneyInit();
+        SkinsManager.Instance.ClearSkins();
+        SkinsManager.Instance.SkinsInitialize();
         AdventureJournal.Instance.CloseLevels();
         completeLevelsCount = 0;
         lastSelectedLevel = 0;

@@ -90,7 +90,7 @@ public class SkinsManager : MonoBehaviour
 		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
 		Instance = this;
 	}
-	private void SkinsInitialize()
+	public void SkinsInitialize()
 	{
 		// heroSkins is indexed by the PlayerType value, so its order must match that enum. A
 		// missing key reads as 0, so a first launch equips DefaultSkin.
@@ -103,7 +103,7 @@ public class SkinsManager : MonoBehaviour
 		// A missing key reads as 0 chests.
 		chestOfSkins = PlayerPrefs.GetInt("chestOfSkins", 0);
 	}
-	private void ClearSkins()
+	public void ClearSkins()
 	{
 		for (int i = 0; i < heroSkins.Length; i++)
 		{

@@ -204,6 +204,7 @@ public class BridgeTests
         OpenJournal(3);
         WinLevel(1, 50f, 0.5f);                        // New game before level 2's unlock has played
         LevelManager.RunnerTutorialComplete();
+        SkinsManager.Instance.AddChest();               // as a chest picked up on the run
         Player.Do("tap NewGame");
         Player.Do("wait 2");
         Assert.Equal("LevelSelectScene", Player.Scene);
@@ -212,6 +213,8 @@ public class BridgeTests
         Assert.Equal(0, LevelManager.Instance.CompleteLevelsOnGrade(Journal.JournalGrade.grade_3));
         Assert.False(LevelManager.IsRunnerTutorialComplete);
         Assert.Equal(0, PlayerPrefs.GetInt("LastSelectedGrade"));
+        Assert.Equal(0, SkinsManager.Instance.ChestOfSkins);
+        Assert.Contains("money: 250", Player.Do("look"));   // the first start's coins
         Player.Do("tap Skip");
         OpenJournal(3);                                 // as on a first start: level 1 to choose, no unlock
         Assert.True(LevelButton(1));
