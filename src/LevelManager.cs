@@ -353,15 +353,17 @@ public class LevelManager : MonoBehaviour {
     /// </summary>
     public void LevelComplete() {
         isCompleteSelectedLevel = true;
-        // With 10 levels the count can reach 9 here; once it is 9, completing any level marks the
-        // whole game complete instead.
+        // With 10 levels the count reaches 9 here by opening levels; once it is 9, finishing the
+        // last level makes it 10 and marks the whole game complete instead.
         if(completeLevelsCountOnGrade[(int)selectJournalGrade]<levelParams.Count-1) {
             if((int)selectedLevel >= completeLevelsCountOnGrade[(int)selectJournalGrade]) {
                 completeLevelsCountOnGrade[(int)selectJournalGrade]++;
                 isOpenNewLevel = true;
                 PlayerPrefs.SetInt("Grade_" + (int)selectJournalGrade + "_completeLevelsCount", completeLevelsCountOnGrade[(int)selectJournalGrade]);
             }
-        }else if(!isGameComplete){
+        }else if((int)selectedLevel >= completeLevelsCountOnGrade[(int)selectJournalGrade]){
+            completeLevelsCountOnGrade[(int)selectJournalGrade]++;
+            PlayerPrefs.SetInt("Grade_" + (int)selectJournalGrade + "_completeLevelsCount", completeLevelsCountOnGrade[(int)selectJournalGrade]);
             isGameComplete = true;
             PlayerPrefs.SetInt("isGameComplete", 1);
         }
@@ -373,16 +375,20 @@ public class LevelManager : MonoBehaviour {
         PlayerPrefs.SetFloat("bestTime_" + selectedLevel.ToString() + "_Grade_" + selectJournalGrade.ToString(), newBestTime);
     }
     /// <summary>
-    /// Wipes every saved key, including tutorial flags and grades, and reads the wiped progress
-    /// back into memory.
+    /// Wipes every saved key, including tutorial flags, grades, coins and skins, gives the first
+    /// start's coins again and reads the wiped progress and skins back into memory.
     /// </summary>
     public void NewGame() {
         PlayerPrefs.DeleteAll();
+        MoneyInitializer.MoneyInit();
+        SkinsManager.Instance.ClearSkins();
+        SkinsManager.Instance.SkinsInitialize();
         AdventureJournal.Instance.CloseLevels();
         completeLevelsCount = 0;
         lastSelectedLevel = 0;
         LevelsParamsInit();
         isGameComplete = isRunnerTutorialComplete = isFinalBattleTutorialComplete = false;
+        isCompleteSelectedLevel = isOpenNewLevel = isShowRewardedForLevelComplete = false;
         AdventureJournal.Instance.CheckOpenLevels();
         SceneLoader.Instance.SwitchToScene(Scenes.LevelSelectScene, SceneLoader.TransitionMethod.Default, -1f, UnityEngine.SceneManagement.LoadSceneMode.Single);
     }

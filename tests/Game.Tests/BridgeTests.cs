@@ -179,6 +179,8 @@ public class BridgeTests
 
         for (int n = 2; n <= 9; n++) WinLevel(n, 50f);
         Assert.True(LevelButton(10));
+        WinLevel(9, 50f);   // a replay at 9/10 finishes nothing
+        Assert.Equal(0, PlayerPrefs.GetInt("isGameComplete"));
         WinLevel(10, 50f, 1.5f);
         Assert.Equal(1, PlayerPrefs.GetInt("isGameComplete"));
         Assert.StartsWith("n-34", Voice("JournalVoice"));
@@ -190,7 +192,7 @@ public class BridgeTests
         Assert.StartsWith("n-7", Voice("JournalVoice"));
         Player.Do("tap Back");
         Player.Do("wait 1");
-        Assert.Equal(new[] { "0/10", "9/10", "0/10", "0/10" },
+        Assert.Equal(new[] { "0/10", "10/10", "0/10", "0/10" },
             Enumerable.Range(1, 4).Select(i => Find("Journal" + i).GetComponentInChildren<TextMesh>().text));
     }
 
@@ -200,8 +202,9 @@ public class BridgeTests
         Engine.Reset();
         FreshInstall();
         OpenJournal(3);
-        WinLevel(1, 50f);
+        WinLevel(1, 50f, 0.5f);                        // New game before level 2's unlock has played
         LevelManager.RunnerTutorialComplete();
+        SkinsManager.Instance.AddChest();               // as a chest picked up on the run
         Player.Do("tap NewGame");
         Player.Do("wait 2");
         Assert.Equal("LevelSelectScene", Player.Scene);
@@ -210,6 +213,12 @@ public class BridgeTests
         Assert.Equal(0, LevelManager.Instance.CompleteLevelsOnGrade(Journal.JournalGrade.grade_3));
         Assert.False(LevelManager.IsRunnerTutorialComplete);
         Assert.Equal(0, PlayerPrefs.GetInt("LastSelectedGrade"));
+        Assert.Equal(0, SkinsManager.Instance.ChestOfSkins);
+        Assert.Contains("money: 250", Player.Do("look"));   // the first start's coins
+        Player.Do("tap Skip");
+        OpenJournal(3);                                 // as on a first start: level 1 to choose, no unlock
+        Assert.True(LevelButton(1));
+        Assert.StartsWith("n-7", Voice("JournalVoice"));
     }
 
     [Fact]

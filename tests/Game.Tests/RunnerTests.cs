@@ -13,10 +13,11 @@ public class RunnerTests
 
     /// <summary>Level 1 opened from the bridge with a course of bare platforms (a test places the obstacles,
     /// coins and boosters), bars of `score` coins; the narration runs out and the first hero lands.</summary>
-    static void OpenLevel(int score = 10, int money = 250)
+    static void OpenLevel(int score = 10, int money = 250, Journal.JournalGrade journal = Journal.JournalGrade.grade_1)
     {
         Player.StartGame();
         PlayerPrefs.SetInt("HaveMoney", money);
+        LevelManager.SetJournalGrade(journal);
         Level level = LevelManager.Instance.SelectedLevelParams;
         level.staticObstacleChance = level.dynamicObstacleChance = level.hangingObstacleChance = -1;
         level.incNeedSpawnScore = score;
@@ -89,6 +90,58 @@ public class RunnerTests
         Assert.Equal(0, Game.PersonsValue);
         Assert.True(Game.IsEndGame);
         Assert.Contains("Continue", Player.Do("look"));
+    }
+
+    [Fact]
+    public void ShotSnowballCrashesAwayAndRollsAgainWhenReused()
+    {
+        OpenLevel(journal: Journal.JournalGrade.grade_2);   // the winter's rolling snowball
+        GameObject ball = Place("DynamicObstacleType1", 12);
+        Player.Do("tap Attack");
+        Player.Do("wait 1.5");
+        Assert.False(ball.activeSelf);
+        Assert.Same(ball, Place("DynamicObstacleType1", 30));
+        Player.Do("wait 0.5");
+        Assert.True(ball.activeSelf);
+    }
+
+    [Fact]
+    public void FollowerHitWithTwoJumpsQueuedDiesAndIsHidden()
+    {
+        OpenLevel();
+        Place("AddPers", 0.5f, 1);
+        Player.Do("wait 1");
+        Transform follower = Game.ActivePersons[1].transform;
+        Player.Do("tap Jump");
+        Player.Do("tap Jump");
+        Player.Do("wait 0.15");                         // the leader is over the bush's height
+        GameObject bush = Place("StaticObstacle", 0, -0.8f);
+        bush.transform.position = follower.position + new Vector3(1f, -0.8f, 0);
+        Player.Do("wait 3");
+        Assert.Equal(1, Game.PersonsValue);
+        Assert.False(follower.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void LastOfTheTeamWaitingOnACopiedJumpLeadsTheNextRecruit()
+    {
+        OpenLevel();
+        Place("AddPers", 0.5f, 1);
+        Player.Do("wait 1");
+        Transform second = Game.ActivePersons[1].transform;
+        Player.Do("tap Jump");
+        Place("AddPers", 0.5f, 1);                      // the third joins while the second's jump is due
+        Player.Do("wait 0.02");
+        Place("DynamicObstacleType1", 1, 1.5f);         // the leader and the second fall before the third jumps
+        Place("StaticObstacle", 0, -0.8f).transform.position = second.position + new Vector3(1f, -0.8f, 0);
+        Player.Do("wait 2");
+        Assert.Equal(1, Game.PersonsValue);
+        Place("AddPers", 0.5f, 1);
+        Player.Do("wait 1");
+        float x = Leader.position.x;
+        Player.Do("wait 1");
+        Assert.Equal(2, Game.ActivePersons.Count);
+        Assert.True(Leader.position.x > x + 3);
     }
 
     [Fact]
