@@ -87,13 +87,13 @@ public class FinalBattleTutorialManager : MonoBehaviour
         // into the next scene.
         Time.timeScale = 1f;
         FingerManager.KillAll();
+    }
+    private void OnDestroy()
+    {
         // The pending narration steps, energy alarm and wave spawns must not run into the next scene.
         TweenController.TweenKill(delayTween);
         TweenController.TweenKill(delayedCallTween);
         DOTween.Kill(this);
-    }
-    private void OnDestroy()
-    {
     }
     public void OnApplicationFocus(bool focus)
     {
