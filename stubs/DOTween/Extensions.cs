@@ -16,39 +16,15 @@ namespace DG.Tweening
         }
 
         /// <summary>Kills every tween whose id or target is targetOrId; returns how many.</summary>
-        public static int Kill(object targetOrId, bool complete = false)
-        {
-            int n = 0;
-            foreach (Tween t in DOTweenManager.All)
-            {
-                if (!t.active) continue;
-                if (Equals(t.id, targetOrId) || ReferenceEquals(t.target, targetOrId))
-                {
-                    t.Kill(complete);
-                    n++;
-                }
-            }
-            return n;
-        }
+        public static int Kill(object targetOrId, bool complete = false) => ForEach(targetOrId, t => t.Kill(complete));
 
         /// <summary>Pauses every tween whose id or target is targetOrId; returns how many.</summary>
-        public static int Pause(object targetOrId)
-        {
-            int n = 0;
-            foreach (Tween t in DOTweenManager.All)
-            {
-                if (!t.active) continue;
-                if (Equals(t.id, targetOrId) || ReferenceEquals(t.target, targetOrId))
-                {
-                    t.Pause();
-                    n++;
-                }
-            }
-            return n;
-        }
+        public static int Pause(object targetOrId) => ForEach(targetOrId, t => t.Pause());
 
         /// <summary>Plays every tween whose id or target is targetOrId; returns how many.</summary>
-        public static int Play(object targetOrId)
+        public static int Play(object targetOrId) => ForEach(targetOrId, t => t.Play());
+
+        static int ForEach(object targetOrId, System.Action<Tween> action)
         {
             int n = 0;
             foreach (Tween t in DOTweenManager.All)
@@ -56,7 +32,7 @@ namespace DG.Tweening
                 if (!t.active) continue;
                 if (Equals(t.id, targetOrId) || ReferenceEquals(t.target, targetOrId))
                 {
-                    t.Play();
+                    action(t);
                     n++;
                 }
             }
@@ -293,19 +269,8 @@ namespace DG.Tweening
             return F(g, () => g.color.a, a => { Color c = g.color; c.a = a; g.color = c; }, endValue, duration);
         }
 
-        // Pause or play the tweens whose target is this component; returns how many.
-        public static int DOPause(this Component target) { return ForTarget(target, true); }
-        public static int DOPlay(this Component target) { return ForTarget(target, false); }
-        private static int ForTarget(object target, bool pause)
-        {
-            int n = 0;
-            foreach (Tween t in DOTweenManager.All)
-            {
-                if (!t.active || !ReferenceEquals(t.target, target)) continue;
-                if (pause) t.Pause(); else t.Play();
-                n++;
-            }
-            return n;
-        }
+        // Pause or play the tweens whose target or id is this component; returns how many.
+        public static int DOPause(this Component target) { return DOTween.Pause(target); }
+        public static int DOPlay(this Component target) { return DOTween.Play(target); }
     }
 }
