@@ -144,8 +144,7 @@ public class MonstersManager : MonoBehaviour
     {
         UIManagerFinalBattle.OnPause -= Pause;
         UIManagerFinalBattle.OnPlay -= Play;
-        TweenController.TweenKill(waitSpawnWaveTween);
-        DOTween.Kill(this);
+        SpawnEnd();
     }
 
     private void Pause()
