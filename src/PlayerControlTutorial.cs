@@ -831,7 +831,7 @@ public class PlayerControlTutorial : MonoBehaviour {
     }
 
 
-    private void my()
+    private void ClearInJump()
     {
         inJump = false;
     }
