@@ -231,9 +231,7 @@ public class TutorialRunnerManager : MonoBehaviour
     {
         var secondCof = 1/Time.fixedDeltaTime;
         
-        var speed = moveSpeed;
-
-        var speedOnOneFrame = speed * Time.fixedDeltaTime;
+        var speedOnOneFrame = moveSpeed * Time.fixedDeltaTime;
 
         return speedOnOneFrame * secondCof;
     }
@@ -574,17 +572,17 @@ public class TutorialRunnerManager : MonoBehaviour
 
     void PauseObstacles()
     {
-        foreach(var a in obtacles)
+        foreach(var obstacle in obtacles)
         {
-            a.Pause();
+            obstacle.Pause();
         }
     }
 
     void PlayObstacles()
     {
-        foreach(var a in obtacles)
+        foreach(var obstacle in obtacles)
         {
-            a.Play();
+            obstacle.Play();
         }
     }
 
