@@ -484,17 +484,17 @@ public class PlayGroundControl : MonoBehaviour
 
     int RandomPersonType()
     {
-        int randomRrsType;
+        int personType;
 
         // Only the very first member is random. Every later one, including the member created
         // after a continue, is the type already shown as "next".
         if (personsValue == 0 && !isReardedContinue)
-            randomRrsType = personsPefabsIter[UnityEngine.Random.Range(0, personsPefabsIter.Count)];
+            personType = personsPefabsIter[UnityEngine.Random.Range(0, personsPefabsIter.Count)];
         else
-            randomRrsType = nextPersType;
+            personType = nextPersType;
 
-        personsPefabsIter.Remove(randomRrsType);
-        return randomRrsType;
+        personsPefabsIter.Remove(personType);
+        return personType;
     }
 
     void PersonInstantiate(int personType)
@@ -1110,8 +1110,7 @@ public class PlayGroundControl : MonoBehaviour
     {
         // Distance per second is the speed itself, because movement is scaled by fixedDeltaTime
         // each fixed step.
-        float speed = moveSpeed;
-        return speed;
+        return moveSpeed;
     }
 
     public float GetDistOnUpPLatform()
