@@ -38,7 +38,7 @@ public class GunInHero : MonoBehaviour
         }
         else
         {
-            gun = defaultGuns[(int)heroType];
+            gun = defaultGuns[heroType];
         }
 
         gunSprite.sprite = gun;
