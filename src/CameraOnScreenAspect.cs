@@ -33,16 +33,16 @@ public class CameraOnScreenAspect : MonoBehaviour
     {
         switch (ScreenAspectChecker.GetScreenAspect ())
         {
-            case 4:
+            case ScreenAspectChecker.screenAspect.Aspect_4_3:
                 SetCameraSize (sizeFor_4_3);
                 break;
-            case 9:
+            case ScreenAspectChecker.screenAspect.Aspect_16_9:
                 SetCameraSize (sizeFor_16_9);
                 break;
-            case 10:
+            case ScreenAspectChecker.screenAspect.Aspect_16_10:
                 SetCameraSize (sizeFor_16_10);
                 break;
-            case 18:
+            case ScreenAspectChecker.screenAspect.Aspect_18_9:
                 SetCameraSize (sizeFor_18_9);
                 break;
 			default:

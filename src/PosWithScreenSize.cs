@@ -19,13 +19,13 @@ public class PosWithScreenSize : MonoBehaviour
         // Codes 4, 9 and 10 pick the matching slot, and any other code uses the 16:9 position.
         switch (ScreenAspectChecker.GetScreenAspect())
         {
-            case 4:
+            case ScreenAspectChecker.screenAspect.Aspect_4_3:
                 SetObjectPos(posFor_4_3);//4:3
                 break;
-            case 9:
+            case ScreenAspectChecker.screenAspect.Aspect_16_9:
                 SetObjectPos(posFor_16_9);//16:9
                 break;
-            case 10:
+            case ScreenAspectChecker.screenAspect.Aspect_16_10:
                 SetObjectPos(posFor_16_10);//16:10
                 break;
             default:

@@ -20,10 +20,10 @@ public class ScaleWithScreenSize : MonoBehaviour {
     {
         switch (ScreenAspectChecker.GetScreenAspect())
         {
-            case 4: SetObjectScale(scaleFor_4_3);break;
-            case 9: SetObjectScale(scaleFor_16_9); break;
-            case 10: SetObjectScale(scaleFor_16_10); break;
-            case 18: SetObjectScale(scaleFor_18_9); break;
+            case ScreenAspectChecker.screenAspect.Aspect_4_3: SetObjectScale(scaleFor_4_3);break;
+            case ScreenAspectChecker.screenAspect.Aspect_16_9: SetObjectScale(scaleFor_16_9); break;
+            case ScreenAspectChecker.screenAspect.Aspect_16_10: SetObjectScale(scaleFor_16_10); break;
+            case ScreenAspectChecker.screenAspect.Aspect_18_9: SetObjectScale(scaleFor_18_9); break;
             // Any aspect code not listed falls back to the 16:10 scale.
             default: SetObjectScale(scaleFor_16_10); break;
         }
