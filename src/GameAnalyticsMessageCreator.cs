@@ -170,23 +170,22 @@ public static class GameAnalyticsMessageCreator
         if(level < 10) levelName = "0" + level.ToString();
         else levelName = level.ToString();
 
-        string levelType1 = string.Empty;
+        string levelTypeLetter = string.Empty;
         switch(levelType)
         {
             case (GameEventsManager.LevelType.Runner):
                 // Any level type other than Runner or Booss leaves this part empty, which produces
                 // a double underscore.
-                levelType1 = "R";
+                levelTypeLetter = "R";
                 break;
             case (GameEventsManager.LevelType.Booss):
-                levelType1 = "B";
+                levelTypeLetter = "B";
                 break;
         }
 
         // For example, grade 2, level 7, runner and "start" give "E_02.L_07_R_start"; a grade of
         // 10 or more gives a three-digit "E_010".
-        string resultMessage = "E_0" + journalGrade.ToString() + ".L_" + levelName + "_" + levelType1 + "_" + action;
-        return resultMessage;
+        return "E_0" + journalGrade.ToString() + ".L_" + levelName + "_" + levelTypeLetter + "_" + action;
     }
 
     static string[] gradeMessage = new string[4] {"E_01", "E_02", "E_03", "E_04"};
