@@ -24,23 +24,23 @@ public static class GameSettings
 		return PlayerPrefs.GetInt(VibroKey, 1) == 1;
 	}
 
-	public static void EnableMusic(bool param)
+	public static void EnableMusic(bool enabled)
 	{
-		AudioController.MuteStreams(StreamGroup.MUSIC, !param, true);
+		AudioController.MuteStreams(StreamGroup.MUSIC, !enabled, true);
 	}
 
 	/// <summary>
 	/// Sounds are the effects and the voice.
 	/// </summary>
-	public static void EnableSounds(bool param)
+	public static void EnableSounds(bool enabled)
 	{
-		AudioController.MuteStreams(StreamGroup.FX, !param, true);
-		AudioController.MuteStreams(StreamGroup.VOICE, !param, true);
+		AudioController.MuteStreams(StreamGroup.FX, !enabled, true);
+		AudioController.MuteStreams(StreamGroup.VOICE, !enabled, true);
 	}
 
-	public static void EnableVibro(bool param)
+	public static void EnableVibro(bool enabled)
 	{
-		PlayerPrefs.SetInt(VibroKey, param ? 1 : 0);
+		PlayerPrefs.SetInt(VibroKey, enabled ? 1 : 0);
 	}
 
 	public static void SetMusicVol(float volume)

@@ -31,27 +31,27 @@ namespace FenveFen
 			// active stays false while the stored value is applied, so a value-changed callback
 			// during SetToggle writes nothing back.
 			active = false;
-			bool val = false;
+			bool isOn = false;
 			switch(ToggleType)
 			{
 			// The toggle is inverted: on means the setting is disabled.
-			case Toggles.Music: val = !GameSettings.IsMusicEnabled(); break;
-			case Toggles.Sounds: val = !GameSettings.IsSoundsEnabled(); break;
-			case Toggles.Vibro: val = !GameSettings.IsVibroEnabled(); break;
+			case Toggles.Music: isOn = !GameSettings.IsMusicEnabled(); break;
+			case Toggles.Sounds: isOn = !GameSettings.IsSoundsEnabled(); break;
+			case Toggles.Vibro: isOn = !GameSettings.IsVibroEnabled(); break;
 			}
-			SetToggle(val);
+			SetToggle(isOn);
 			active = true;
 		}
 
-		protected override void OnValueChanged(bool param)
+		protected override void OnValueChanged(bool isOn)
 		{
 			if(active)
 			{
 				switch(ToggleType)
 				{
-				case Toggles.Music: GameSettings.EnableMusic(!param); break;
-				case Toggles.Sounds: GameSettings.EnableSounds(!param); break;
-				case Toggles.Vibro: GameSettings.EnableVibro(!param); break;
+				case Toggles.Music: GameSettings.EnableMusic(!isOn); break;
+				case Toggles.Sounds: GameSettings.EnableSounds(!isOn); break;
+				case Toggles.Vibro: GameSettings.EnableVibro(!isOn); break;
 				}
 			}
 		}

@@ -37,10 +37,10 @@ namespace FenveFen
 			ShowPannel(false);
 		}
 
-		protected virtual void ShowPannel(bool param, bool use_tween = true)
+		protected virtual void ShowPannel(bool show, bool use_tween = true)
 		{
-			pannel_shown = param;
-			AnimatePanel(param,use_tween);
+			pannel_shown = show;
+			AnimatePanel(show,use_tween);
 			if(pannel_shown) CreateLink();
 			else DestroyLink();
 		}
@@ -81,10 +81,10 @@ namespace FenveFen
 			pannel.localScale = show ? Vector3.one : Vector3.zero;
 		}
 
-		protected virtual void ActivatePanelObjects(bool param)
+		protected virtual void ActivatePanelObjects(bool active)
 		{
-			pannel.gameObject.SetActive(param);
-			blocker.SetActive(param);
+			pannel.gameObject.SetActive(active);
+			blocker.SetActive(active);
 		}
 
 		#region External links

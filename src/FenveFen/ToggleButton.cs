@@ -17,11 +17,11 @@ namespace FenveFen
 			toggle.onValueChanged.AddListener(OnValueChanged);
 		}
 
-		protected void SetToggle(bool param)
+		protected void SetToggle(bool isOn)
 		{
-			toggle.isOn = param;
+			toggle.isOn = isOn;
 		}
 
-		protected abstract void OnValueChanged(bool param);
+		protected abstract void OnValueChanged(bool isOn);
 	}
 }
