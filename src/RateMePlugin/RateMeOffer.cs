@@ -16,10 +16,9 @@ namespace RateMePlugin
 		readonly HashSet<string> rate_me_after_end;
 
 		public RateMeOffer() {
-			HashSet<string> hashSet = new HashSet<string>();
+			rate_me_after_end = new HashSet<string>();
 			// The final battle is the only scene after which the rate prompt can appear.
-			Utils.Add(hashSet, Scenes.FinalBattle);
-			rate_me_after_end = hashSet;
+			Utils.Add(rate_me_after_end, Scenes.FinalBattle);
 		}
 
 		public override HashSet<string> ScenesList() {
