@@ -101,7 +101,7 @@ public class AdventureJournal : MonoBehaviour
 
     private int openPageNmbr;
 
-    private int numberOfPages;
+    private int currentPageNmbr;
 
     /// <summary>
     /// Counts subscriptions so OnDisable can remove every handler. TouchSubscribe can run more than
@@ -224,8 +224,8 @@ public class AdventureJournal : MonoBehaviour
     /// </summary>
     private void SwipeCheck(float X_TouchPosition)
     {
-        float swipeData = X_touchStartPosition - X_TouchPosition;
-        if (Math.Abs(swipeData) >= swipeLenght)
+        float swipeDistance = X_touchStartPosition - X_TouchPosition;
+        if (Math.Abs(swipeDistance) >= swipeLenght)
         {
             isSwipe = true;
             SwipeDirectionCheck(X_TouchPosition);
@@ -256,7 +256,7 @@ public class AdventureJournal : MonoBehaviour
     {
         // swipeType locks the direction while a flip is pending, so a swipe the other way is
         // ignored until the wait resets it to "none".
-        if (numberOfPages < pages.Length - 1)
+        if (currentPageNmbr < pages.Length - 1)
         {
             if (swipeType == "Left" || swipeType == "none")
             {
@@ -270,7 +270,7 @@ public class AdventureJournal : MonoBehaviour
     /// </summary>
     public void SwipeRight()
     {
-        if (numberOfPages > 0)
+        if (currentPageNmbr > 0)
         {
             if (swipeType == "Right" || swipeType == "none")
             {
@@ -311,7 +311,7 @@ public class AdventureJournal : MonoBehaviour
         openPageNmbr = LevelManager.Instance.LastSelectedLevelOnGrade;
         // Starts on the last selected level, and PagesIdleFlip turns that many pages without
         // animation.
-        numberOfPages = openPageNmbr;
+        currentPageNmbr = openPageNmbr;
         PagesIdleFlip();
         pageController.SetJournalGrade(journalGrade);
     }
@@ -327,7 +327,7 @@ public class AdventureJournal : MonoBehaviour
 
         // Hides the current page at once, with zero time and zero delay, before all pages are
         // deactivated.
-        pages[numberOfPages].HidePage(0, 0);
+        pages[currentPageNmbr].HidePage(0, 0);
         CloseLevels();
         DissactiveAll();
         pageController.ResetPages();
@@ -426,20 +426,20 @@ public class AdventureJournal : MonoBehaviour
         swipeType = _pageType;
         // The page is hidden only when leaving the page that is shown. Quick repeated swipes
         // change only the counter.
-        if (numberOfPages == openPageNmbr)
+        if (currentPageNmbr == openPageNmbr)
         {
             PageHide();
         }
-        numberOfPages = numberOfPages + pageAdd;
+        currentPageNmbr = currentPageNmbr + pageAdd;
         waitNextPage();
     }
 
     private void PageActive()
     {
-        pages[numberOfPages].gameObject.SetActive(true);
+        pages[currentPageNmbr].gameObject.SetActive(true);
 
         // Reaching the newly unlocked page plays the unlock sequence in place of the normal show.
-        if (levelManager.IsOpenNewLevel && numberOfPages == levelManager.CompleteLevelsCountOnGrade)
+        if (levelManager.IsOpenNewLevel && currentPageNmbr == levelManager.CompleteLevelsCountOnGrade)
         {
             UnlockLevelStart();
         }
@@ -462,7 +462,7 @@ public class AdventureJournal : MonoBehaviour
             ChoiseLevelSound();
         }
 
-        pages[numberOfPages].ShowPage(pageShowTime);
+        pages[currentPageNmbr].ShowPage(pageShowTime);
         ActiveArrowsCheck();
     }
 
@@ -471,8 +471,8 @@ public class AdventureJournal : MonoBehaviour
     private void FastPageOpen()
     {
         print("FastPageOpen");
-        pages[numberOfPages].gameObject.SetActive(true);
-        pages[numberOfPages].FastShowPage();
+        pages[currentPageNmbr].gameObject.SetActive(true);
+        pages[currentPageNmbr].FastShowPage();
         ActiveArrowsCheck();
         if (isOpeningNewLevel && gradeForOpeningNewLevel == (int)LevelManager.Instance.SelectJournalGrade)
         {
@@ -490,9 +490,9 @@ public class AdventureJournal : MonoBehaviour
     {
         // Swipes are blocked (swipeType is neither "Left", "Right" nor "none") until UnlockLevel
         // resets it after its 1.5 s delay.
-        var scheme = pages[numberOfPages].ShowPage(pageShowTime);
+        var scheme = pages[currentPageNmbr].ShowPage(pageShowTime);
         swipeType = string.Empty;
-        levelManager.SetLastSelectedLevel(numberOfPages);
+        levelManager.SetLastSelectedLevel(currentPageNmbr);
         scheme.OnComplete(UnlockLevel);
         gradeForOpeningNewLevel = (int)LevelManager.Instance.SelectJournalGrade;
         isOpeningNewLevel = true;
@@ -503,7 +503,7 @@ public class AdventureJournal : MonoBehaviour
     private void UnlockLevel()
     {
         levelManager.IsOpenNewLevel = false;
-        pages[numberOfPages].FirstOpenLevel();
+        pages[currentPageNmbr].FirstOpenLevel();
         AudioController.PlaySound("Zamok");
         DOVirtual.DelayedCall(1.5f, ()=>
         {
@@ -632,11 +632,11 @@ public class AdventureJournal : MonoBehaviour
         }
 
         // Each arrow is only switched on here. PageHide and ResetJournal switch them off.
-        if (numberOfPages < levelManager.LevelsCount - 1)
+        if (currentPageNmbr < levelManager.LevelsCount - 1)
         {
             levelArrows[1].SetActive(true);
         }
-        if (numberOfPages > 0)
+        if (currentPageNmbr > 0)
         {
             levelArrows[0].SetActive(true);
         }
@@ -644,7 +644,7 @@ public class AdventureJournal : MonoBehaviour
 
     private void PageHide()
     {
-        nmbrHidePage = numberOfPages;
+        nmbrHidePage = currentPageNmbr;
         ArrowScale(pageShowTime, 0.1f, Ease.InBack);
         pages[nmbrHidePage].HidePage(pageShowTime, pageShowTime * 0.5f).OnComplete(() =>
         {
@@ -670,7 +670,7 @@ public class AdventureJournal : MonoBehaviour
             {
                 swipeType = "none";
                 PageActive();
-                openPageNmbr = numberOfPages;
+                openPageNmbr = currentPageNmbr;
             });
         }
     }
@@ -746,7 +746,7 @@ public class AdventureJournal : MonoBehaviour
             // touch.
             if (!isSwitchFromCaptainBridge && !LevelManager.isShowRewardedForLevelComplete)
             {       
-                pages[numberOfPages].HideLevelButton();
+                pages[currentPageNmbr].HideLevelButton();
                 DOVirtual.DelayedCall(pageShowTime, ActiveNextLevel);
             }
             else
