@@ -39,9 +39,9 @@ public class PageController : MonoBehaviour
 
         // Each turned page is raised 0.02 * its turn count on local y so later pages stack above
         // earlier ones, e.g. the third turn adds 0.06.
-        float newZPos = pages[pageNmbr].transform.localPosition.y + (0.02f) * (pageNmbr + 1);
+        float newYPos = pages[pageNmbr].transform.localPosition.y + (0.02f) * (pageNmbr + 1);
         // Delayed 0.6 s so the lift happens after the turn animation is under way.
-        pages[pageNmbr].transform.DOLocalMoveY(newZPos, 0.6f).SetDelay(0.6f);
+        pages[pageNmbr].transform.DOLocalMoveY(newYPos, 0.6f).SetDelay(0.6f);
         pageNmbr += 1;
     }
 
@@ -52,8 +52,8 @@ public class PageController : MonoBehaviour
         pages[pageNmbr-1].SetInteger("IdleLeft", 0);
 
         // Undoes the lift from NextPage: page pageNmbr-1 was raised by 0.02 * pageNmbr.
-        float newZPos = pages[pageNmbr-1].transform.localPosition.y - (0.02f) * pageNmbr;
-        pages[pageNmbr - 1].transform.DOLocalMoveY(newZPos, 0.6f).SetDelay(0.6f);
+        float newYPos = pages[pageNmbr-1].transform.localPosition.y - (0.02f) * pageNmbr;
+        pages[pageNmbr - 1].transform.DOLocalMoveY(newYPos, 0.6f).SetDelay(0.6f);
         pageNmbr -= 1;
     }
 
@@ -64,8 +64,8 @@ public class PageController : MonoBehaviour
     {
         pages[pageNmbr].SetInteger("IdleLeft", 1);
         
-        float newZPos = pages[pageNmbr].transform.localPosition.y + (0.02f) * (pageNmbr + 1);
-        Vector3 pos = new Vector3(pages[pageNmbr].transform.localPosition.x, newZPos, pages[pageNmbr].transform.localPosition.z);
+        float newYPos = pages[pageNmbr].transform.localPosition.y + (0.02f) * (pageNmbr + 1);
+        Vector3 pos = new Vector3(pages[pageNmbr].transform.localPosition.x, newYPos, pages[pageNmbr].transform.localPosition.z);
         pages[pageNmbr].transform.localPosition = pos;
 
         pageNmbr += 1;
