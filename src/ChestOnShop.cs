@@ -130,10 +130,10 @@ public partial class ChestOnShop : MonoBehaviour
     private void RandomSkin()
     {
         bool isBodySkin = false;
-        int bodyTypeNmbr = 0;
+        int heroTypeNmbr = 0;
         int skinTypeNmbr = 0;
 
-        skinsManager.OpenRandomSkin(ref isBodySkin, ref bodyTypeNmbr, ref skinTypeNmbr);
+        skinsManager.OpenRandomSkin(ref isBodySkin, ref heroTypeNmbr, ref skinTypeNmbr);
 
         InitializeChestValues();
         ChestButtonOnShop.Instance.Initialize();
@@ -142,7 +142,7 @@ public partial class ChestOnShop : MonoBehaviour
         {
             // For body skins the hero number picks which body prefab to show; gun skins share one
             // prefab.
-            openedSkin = bodySkins[bodyTypeNmbr];
+            openedSkin = bodySkins[heroTypeNmbr];
         }
         else
         {

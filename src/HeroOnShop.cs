@@ -123,9 +123,9 @@ public class HeroOnShop : MonoBehaviour
         mainSkeletonAnimation.skeleton.SetSkin(skin);
     }
 
-    public void ChangeGun(int gunSkinNmbt)
+    public void ChangeGun(int gunSkinNmbr)
     {
-        gun.ChangeGun(selectedHero, gunSkinNmbt);
+        gun.ChangeGun(selectedHero, gunSkinNmbr);
     }
 
     private void On_TouchStart(Gesture gesture)

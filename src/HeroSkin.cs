@@ -17,11 +17,11 @@ public class HeroSkin
 	/// </summary>
 	public int bodySkinNmbr()
 	{
-		var skin = SkinsManager.Instance;
+		var skinsManager = SkinsManager.Instance;
 
-		for (int s = 0; s < skin.bodySkins.Length; s++)
+		for (int s = 0; s < skinsManager.bodySkins.Length; s++)
 		{
-			if(bodySkin == skin.bodySkins[s])
+			if(bodySkin == skinsManager.bodySkins[s])
 			{
 				return s;
 			}
@@ -32,11 +32,11 @@ public class HeroSkin
 
 	public int gunSkinNmbr()
 	{
-        var skin = SkinsManager.Instance;
+        var skinsManager = SkinsManager.Instance;
 
-		for (int s = 0; s < skin.gunSkins.Length; s++)
+		for (int s = 0; s < skinsManager.gunSkins.Length; s++)
 		{
-			if (gunSkin == skin.gunSkins[s])
+			if (gunSkin == skinsManager.gunSkins[s])
 			{
 				return s;
 			}

@@ -48,9 +48,9 @@ public class ShopButtonsControl: MonoBehaviour
 
     void TextMeshFade(Text text, float fade)
     {
-        Color TMColor = text.color;
-        TMColor.a = fade;
-        text.color = TMColor;
+        Color textColor = text.color;
+        textColor.a = fade;
+        text.color = textColor;
     }
 
     void SpriteFade(Image image,float fade)
