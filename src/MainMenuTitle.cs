@@ -39,19 +39,19 @@ public class MainMenuTitle : MonoBehaviour
 
     void Rotation_Left()
     {
-        float rotationSpawn = Random.Range(minRotation, maxRotation);
+        float angle = Random.Range(minRotation, maxRotation);
         // Left is the negative of a random angle in [minRotation, maxRotation].
-        rotationSpawn *= -1;
+        angle *= -1;
 
-        Vector3 rotation = new Vector3(0, 0, rotationSpawn);
+        Vector3 rotation = new Vector3(0, 0, angle);
         transform.DORotate(rotation, timeRotation).SetEase(easing).OnComplete(ChangeAnimation);
     }
 
     void Rotation_Right()
     {
-        float rotationSpawn = Random.Range(minRotation, maxRotation);
+        float angle = Random.Range(minRotation, maxRotation);
 
-        Vector3 rotation = new Vector3(0, 0, rotationSpawn);
+        Vector3 rotation = new Vector3(0, 0, angle);
         transform.DORotate(rotation, timeRotation).SetEase(easing).OnComplete(ChangeAnimation);
     }
 
@@ -60,13 +60,13 @@ public class MainMenuTitle : MonoBehaviour
     {
         // Swaps the direction callbacks and easings, so each completed rotation starts the
         // opposite one, swaying indefinitely.
-        CallBack prom = plaingAnimation;
+        CallBack finishedAnimation = plaingAnimation;
         plaingAnimation = waitAnimation;
-        waitAnimation = prom;
+        waitAnimation = finishedAnimation;
 
-        Ease promEasing = easing;
+        Ease finishedEasing = easing;
         easing = nextEasing;
-        nextEasing = promEasing;
+        nextEasing = finishedEasing;
         plaingAnimation();
     }
 

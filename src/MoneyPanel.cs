@@ -33,9 +33,9 @@ public class MoneyPanel : MonoBehaviour
         return DOVirtual.Float(haveMoney, money, changeMoneyValueTime, ChangeMoneyValue);
     }
 
-    public Tween SetMoney(int money, float timeKoof)
+    public Tween SetMoney(int money, float timeFactor)
     {
-        return DOVirtual.Float(haveMoney, money, changeMoneyValueTime *timeKoof, ChangeMoneyValue);
+        return DOVirtual.Float(haveMoney, money, changeMoneyValueTime *timeFactor, ChangeMoneyValue);
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ public class StarsVisualizer : MonoBehaviour
 	[SerializeField]
 	private float stars_3_Time;
 	private int starsCount;
-	private Tween[] scleTweens = new Tween[3];
+	private Tween[] scaleTweens = new Tween[3];
 	/// <summary>
 	/// Hides and shrinks only the stars shown last time, so the next show tweens up from 0.1.
 	/// </summary>
@@ -18,7 +18,7 @@ public class StarsVisualizer : MonoBehaviour
 	{
 		for (int i = 0; i < starsCount; i++)
 		{
-			TweenController.TweenKill(scleTweens[i]);
+			TweenController.TweenKill(scaleTweens[i]);
 			stars[i].transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 			stars[i].SetActive(false);
 		}
@@ -73,7 +73,7 @@ public class StarsVisualizer : MonoBehaviour
 		for (int i = 0; i < starsCount; i++)
 		{
 			stars[i].SetActive(true);
-			scleTweens[i] = stars[i].transform.DOScale(1f, 0.5f).SetEase(Ease.OutBack);
+			scaleTweens[i] = stars[i].transform.DOScale(1f, 0.5f).SetEase(Ease.OutBack);
 		}
 	}
 	/// <summary>
