@@ -159,8 +159,7 @@ public class MainMenuDog : MonoBehaviour
     {
         // The int-free float Range is inclusive, so the + 1 lets the upper bound exceed
         // randomRotation by one degree.
-        Vector3 bulletRotation = new Vector3(0, 0, Random.Range(-randomRotation, randomRotation + 1));
-        return bulletRotation;
+        return new Vector3(0, 0, Random.Range(-randomRotation, randomRotation + 1));
     }
 
     void RandomBodySkin()

@@ -108,8 +108,7 @@ public class PageLevel : MonoBehaviour
     {
         // Kills the earlier tween on this object so two scale tweens never fight.
         TweenController.TweenKill(tween); 
-        tween = _object.transform.DOScale(scale, time).SetEase(easing);
-        return tween;
+        return _object.transform.DOScale(scale, time).SetEase(easing);
     }
 
     private Tween DelayScaleCanvas(GameObject _object, float time, float scale, Ease easing, float delay)

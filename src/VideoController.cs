@@ -54,7 +54,6 @@ public class VideoController : MonoBehaviour
     /// </summary>
     public void NextVideo(VideoClip nextMovie, bool isReversePos)
     {
-        float alpha = image.color.a;
         FadeFrame(0, changeMovieTime * 0.5f, Ease.Linear);
         image.DOFade(0, changeMovieTime * 0.5f).SetEase(Ease.Linear).OnComplete(() =>
         {
