@@ -15,7 +15,6 @@ namespace Start
     {
         static void RunnerTutorial()
         {
-            const int groundLayer = 8, obstacleLayer = 9;
             Camera camera = Common(mainCamera: true);
             camera.orthographicSize = 6;
             camera.transform.localPosition = new Vector3(0, 3, -10);
@@ -39,7 +38,7 @@ namespace Start
             {
                 GameObject g = Obj(name, null, (from + to) / 2, -1, active);
                 g.tag = "Ground";
-                g.layer = groundLayer;
+                g.layer = GroundLayer;
                 Renderer(g, name, to - from, 2);
                 Add<BoxCollider2D>(g, new { size = new Vector2(to - from, 2) });
                 return g;
@@ -61,7 +60,7 @@ namespace Start
             {
                 GameObject g = Obj(name, null, x, 0);
                 g.tag = "Obstacle";
-                g.layer = obstacleLayer;
+                g.layer = ObstacleLayer;
                 Add<BoxCollider2D>(g, new { isTrigger = true, offset = new Vector2(0, 1), size = new Vector2(1, 2) });
                 return Add<ObstacleOnTutorial>(g, new
                 {
@@ -149,7 +148,7 @@ namespace Start
                 Add<BuletOnRunnerTutorial>(bulet, new
                 {
                     speed = 20f, trail = Add<TrailRenderer>(bulet), particleTrail = Add<ParticleSystem>(bulet),
-                    targetLayers = (LayerMask)(1 << obstacleLayer), startPositions = new[] { 0f, -1.5f }, widthRay = 0.5f, heightRay = 0f
+                    targetLayers = (LayerMask)(1 << ObstacleLayer), startPositions = new[] { 0f, -1.5f }, widthRay = 0.5f, heightRay = 0f
                 });
                 GameObject flash = Obj(name + "ShotFlash", null, active: false);
                 Add<ParticleSystem>(flash);
@@ -163,7 +162,7 @@ namespace Start
                 {
                     groundChecker = Add<GrounCheckerOnTutorial>(checker, new
                     {
-                        playerControl = control, groundLayers = (LayerMask)(1 << groundLayer), lengthGroundRay = 0.6f,
+                        playerControl = control, groundLayers = (LayerMask)(1 << GroundLayer), lengthGroundRay = 0.6f,
                         x_RayPosStart = new[] { -0.3f, -0.1f, 0.1f, 0.3f }, x_RayPosEnd = new[] { -0.3f, -0.1f, 0.1f, 0.3f }
                     })
                 });
@@ -173,7 +172,7 @@ namespace Start
             PlayerControlTutorial newHero = Hero("NewHero", 0, 0, false);
             Add<FirstContactCheckerOnTutorial>(Obj("FirstContactChecker"), new
             {
-                groundLayers = (LayerMask)(1 << groundLayer), lengthGroundRay = 0.3f,
+                groundLayers = (LayerMask)(1 << GroundLayer), lengthGroundRay = 0.3f,
                 x_RayPosStart = new[] { -0.3f, -0.1f, 0.1f, 0.3f }, x_RayPosEnd = new[] { -0.3f, -0.1f, 0.1f, 0.3f }
             });
 
