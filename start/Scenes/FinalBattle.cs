@@ -130,7 +130,7 @@ namespace Start
         /// <summary>The stage both battle scenes hold.</summary>
         static Stage BattleStage(bool tutorial)
         {
-            var s = new Stage { camera = Common(mainCamera: true) };
+            var s = new Stage { camera = Common() };
             Canvas canvas = Canvas("Canvas");
             Transform ui = s.ui = canvas.transform;
             s.pools = Add<PoolManager>(Obj("PoolManager"));

@@ -20,7 +20,7 @@ namespace Start
 
         static void LevelSelectScene()
         {
-            Camera camera = Common(mainCamera: true);
+            Camera camera = Common();
             var levelSelectCamera = Add<LevelSelectCamera>(camera.gameObject, new
             {
                 mainCamera = camera, sizeParam_16_9 = 1f, sizeParam_16_10 = 1f, sizeParam_4_3 = 1f, sizeParam_18_9 = 1f

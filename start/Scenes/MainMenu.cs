@@ -16,7 +16,7 @@ namespace Start
 
         static void MainMenu()
         {
-            Common(mainCamera: true);
+            Common();
             GameObject ads = Obj("ManagerGoogle");
             Add<NoDestroyOnLoad>(ads);
             Add<ManagerGoogle>(ads);

@@ -20,7 +20,7 @@ namespace Start
 
         static void MainScene()
         {
-            Camera camera = Common(mainCamera: true);
+            Camera camera = Common();
             camera.orthographicSize = 9;
             Add<CameraControl>(camera.gameObject, new { topLimit = 30, UP_distanceToReaction = 4f, DOWN_distanceToReaction = 4f, UP_MoveSpeed = 2f, DOWN_MoveSpeed = 2f });
             var pools = Add<PoolManager>(Obj("PoolManager"));

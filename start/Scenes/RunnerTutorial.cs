@@ -15,7 +15,7 @@ namespace Start
     {
         static void RunnerTutorial()
         {
-            Camera camera = Common(mainCamera: true);
+            Camera camera = Common();
             camera.orthographicSize = 6;
             camera.transform.localPosition = new Vector3(0, 3, -10);
             GameObject background = Obj("BackgroundCamera", null, 0, 3);

@@ -21,7 +21,7 @@ namespace Start
 
         /// <summary>What every scene file holds: its camera and the managers that keep themselves across
         /// scenes (a copy that finds one already kept removes itself).</summary>
-        static Camera Common(bool mainCamera)
+        static Camera Common()
         {
             GameObject cam = Obj("Main Camera", null, 0, 0);
             cam.transform.localPosition = new Vector3(0, 0, -10);

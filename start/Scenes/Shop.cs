@@ -22,7 +22,7 @@ namespace Start
 
         static void Shop()
         {
-            Common(mainCamera: true);
+            Common();
             Canvas canvas = Canvas("Canvas");
             Transform ui = canvas.transform;
 
