@@ -34,8 +34,8 @@ namespace Start
                     Engine.Frame();
                     return "";
                 case "wait":
-                    if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float s)) return "wait <seconds>";
-                    Wait(s);
+                    if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) return "wait <seconds>";
+                    Wait(seconds);
                     return "";
                 case "look": return Look();
                 default: return Help;
@@ -83,8 +83,8 @@ namespace Start
             var mid = new Vector2(Screen.width / 2f, Screen.height / 2f);
             Vector2 from = on != null ? ScreenPoint(on) : mid - new Vector2(dx * Screen.width / 4f, 0);
             // EasyTouch picks the object with a collider under the finger where it touched down.
-            Vector2 w = Camera.main != null ? (Vector2)Camera.main.ScreenToWorldPoint(from) : Vector2.zero;
-            GameObject picked = Camera.main != null ? Physics2D.Linecast(w, w).collider?.gameObject : null;
+            Vector2 worldPoint = Camera.main != null ? (Vector2)Camera.main.ScreenToWorldPoint(from) : Vector2.zero;
+            GameObject picked = Camera.main != null ? Physics2D.Linecast(worldPoint, worldPoint).collider?.gameObject : null;
             EasyTouch.RaiseSwipe(from, from + new Vector2(dx * Screen.width / 2f, 0), picked);
             Engine.Frame();
             return "";

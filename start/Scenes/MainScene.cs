@@ -293,9 +293,9 @@ namespace Start
             GameObject g = ObstacleBody(Pooled(name), new Vector2(1.5f, 3f), new Vector2(0, 1.5f));
             var anim = Skeleton(Obj(name + "Skeleton", g.transform), SkeletonDataAsset.Placeholder(name,
                 (idle, 1f), ("Crash", 0.5f), ("AttackPower", 0.5f), ("Destroy", 0.5f)), idle);
-            object f = typeof(T) == typeof(SnowMan) ? (object)new { snowmanAnimation = anim } : typeof(T) == typeof(Bush) ? new { bushAnimation = anim }
+            object animationField = typeof(T) == typeof(SnowMan) ? (object)new { snowmanAnimation = anim } : typeof(T) == typeof(Bush) ? new { bushAnimation = anim }
                 : typeof(T) == typeof(Kaktus) ? new { kaktusAnimation = anim } : new { mainAnimation = anim };
-            Set(Add<T>(g, new { obstacleDefinition = Obstacle.Definition.Static, rend = Renderer(g, name, 1.5f, 3), smoke = Obj("Smoke", g.transform) }), f);
+            Set(Add<T>(g, new { obstacleDefinition = Obstacle.Definition.Static, rend = Renderer(g, name, 1.5f, 3), smoke = Obj("Smoke", g.transform) }), animationField);
             return g;
         }
 
