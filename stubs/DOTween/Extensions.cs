@@ -230,8 +230,7 @@ namespace DG.Tweening
         /// <summary>Turns to the end euler angles the short way round.</summary>
         public static Tweener DORotate(this Transform tr, Vector3 endValue, float duration)
         {
-            Vector3 end = endValue;
-            ValueTweener<Vector3> t = new ValueTweener<Vector3>(() => tr.eulerAngles, v => tr.eulerAngles = v, end, duration,
+            ValueTweener<Vector3> t = new ValueTweener<Vector3>(() => tr.eulerAngles, v => tr.eulerAngles = v, endValue, duration,
                 (a, b, p) => new Vector3(a.x + Turn(a.x, b.x) * p, a.y + Turn(a.y, b.y) * p, a.z + Turn(a.z, b.z) * p),
                 (a, b) => Math.Abs(Turn(a.z, b.z)));
             t.target = tr;

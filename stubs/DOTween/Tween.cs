@@ -250,7 +250,7 @@ namespace DG.Tweening
             if (now < lastTime && loopType != LoopType.Yoyo)
             {
                 // A new loop: finish the passed one's callbacks, then rewind the parts.
-                Fire(lastTime, duration + 1e-4f);
+                Fire(lastTime, duration + Epsilon);
                 for (int i = items.Count - 1; i >= 0; i--)
                     if (items[i].tween != null) items[i].tween.Rewind();
                 lastTime = -1f;
