@@ -106,10 +106,10 @@ public class Bulets : MonoBehaviour
     /// </summary>
     private void ContactRay()
     {
-        Vector3 posEnd = new Vector3(transform.position.x + startPositions[0], transform.position.y + startPositions[1], transform.position.z);
-        Vector3 posEnd2 = new Vector3(posEnd.x + widthRay, posEnd.y + heightRay, posEnd.z);
+        Vector3 rayStart = new Vector3(transform.position.x + startPositions[0], transform.position.y + startPositions[1], transform.position.z);
+        Vector3 rayEnd = new Vector3(rayStart.x + widthRay, rayStart.y + heightRay, rayStart.z);
 
-        AttackRaycast(posEnd, posEnd2);
+        AttackRaycast(rayStart, rayEnd);
     }
 
     private void AttackRaycast(Vector3 startPos, Vector3 targetPosition)

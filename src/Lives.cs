@@ -35,13 +35,13 @@ public class Lives : MonoBehaviour
     {
         // livesCount is set only in Visualize, so MoveTo does nothing unless Visualize ran first.
         if (livesCount == 0) return;
-        Vector3 vec1 = positions[line].position;
+        Vector3 lanePosition = positions[line].position;
         // Turns a game-camera world point into a UI-camera world point through screen space.
-        Vector3 vec2 = viewGameCamera.WorldToScreenPoint(vec1);
-        Vector3 vec3 = ui_Camera.ScreenToWorldPoint(vec2);
+        Vector3 screenPosition = viewGameCamera.WorldToScreenPoint(lanePosition);
+        Vector3 uiPosition = ui_Camera.ScreenToWorldPoint(screenPosition);
         // SetUpdate(true) lets the icon move while timeScale is 0.
-        lives[livesCount - 1].transform.DOMoveX(vec3.x, moveTime, false).SetEase(easing_X).SetUpdate(true);
-        lives[livesCount - 1].transform.DOMoveY(vec3.y, moveTime, false).SetEase(easing_Y).SetUpdate(true).OnComplete(() =>
+        lives[livesCount - 1].transform.DOMoveX(uiPosition.x, moveTime, false).SetEase(easing_X).SetUpdate(true);
+        lives[livesCount - 1].transform.DOMoveY(uiPosition.y, moveTime, false).SetEase(easing_Y).SetUpdate(true).OnComplete(() =>
         {
             lives[livesCount - 1].SetActive(false);
         });

@@ -345,15 +345,15 @@ public class Monster : MonoBehaviour
             repulsionPower *= 0.7f;
         }
 
-        float repulsionMax = transform.position.x + repulsionPower;
+        float repulsionTargetX = transform.position.x + repulsionPower;
 
         // The push-back target is capped at x = 7.
-        if (repulsionMax > 7)
+        if (repulsionTargetX > 7)
         {
-            repulsionMax = 7;
+            repulsionTargetX = 7;
         }
 
-        repulsionTween = transform.DOMoveX(repulsionMax, repulsionTime).SetEase(Ease.OutSine);
+        repulsionTween = transform.DOMoveX(repulsionTargetX, repulsionTime).SetEase(Ease.OutSine);
     }
 
     private void StanEnd()

@@ -172,13 +172,13 @@ public class MonsterOnTutorial : MonoBehaviour
             repulsionPower *= 0.7f;
         }
 
-        float power = transform.position.x + repulsionPower;
+        float repulsionTargetX = transform.position.x + repulsionPower;
 
         // Knockback never carries the monster past x = 11.
-        if (power > 11)
-            power = 11;
+        if (repulsionTargetX > 11)
+            repulsionTargetX = 11;
 
-        repulsionTween = transform.DOMoveX(power, repulsionTime).SetEase(Ease.OutQuart);
+        repulsionTween = transform.DOMoveX(repulsionTargetX, repulsionTime).SetEase(Ease.OutQuart);
     }
 
     void StanEnd()
