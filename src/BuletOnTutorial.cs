@@ -21,8 +21,8 @@ public class BuletOnTutorial : Bulets
 	{
 		base.HitReaction(hit);
 		// Every collider this bullet can hit is expected to carry MonsterOnTutorial.
-		MonsterOnTutorial component = hit.collider.GetComponent<MonsterOnTutorial>();
-		component.reacionToHit();
+		MonsterOnTutorial monster = hit.collider.GetComponent<MonsterOnTutorial>();
+		monster.reacionToHit();
 	}
 	protected override void FixedUpdate()
 	{

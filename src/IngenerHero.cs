@@ -77,23 +77,23 @@ public class IngenerHero : MonoBehaviour
     }
     void ChangeIdleAnimation()
     {
-        int curentNmbr;
+        int nextAnimationNmbr;
 
         // After idle 1 it always goes back to idle 0. Otherwise it picks a random one, and the
         // same pick keeps the running loop.
         if (curentAnimationNmbr == 1)
         {
-            curentNmbr = 0;
+            nextAnimationNmbr = 0;
         }
         else
         {
-            curentNmbr = Random.Range(0, idleAnimations.Length);
+            nextAnimationNmbr = Random.Range(0, idleAnimations.Length);
         }
 
-        if (curentNmbr != curentAnimationNmbr)
+        if (nextAnimationNmbr != curentAnimationNmbr)
         {
-            curentAnimationNmbr = curentNmbr;
-            heroAnimation.state.SetAnimation(0, idleAnimations[curentNmbr], true);
+            curentAnimationNmbr = nextAnimationNmbr;
+            heroAnimation.state.SetAnimation(0, idleAnimations[nextAnimationNmbr], true);
         }
     }
 

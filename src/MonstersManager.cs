@@ -311,14 +311,14 @@ public class MonstersManager : MonoBehaviour
     }
 
     //Запускає спавн монстра
-    private void SpawnMonster(int i)
+    private void SpawnMonster(int line)
     {
-        Spawn(i);
+        Spawn(line);
     }
 
     //=== Головний код спавна монстра ===
     //Має на вху один аргумент: номер лінїї на якій мається спавнитись монстр
-    private void Spawn(int i)
+    private void Spawn(int line)
     {
         // Each spawn, waves included, shortens the interval and adds speedReduction to the move
         // speed. Nothing here sets a lower limit on the interval.
@@ -326,7 +326,7 @@ public class MonstersManager : MonoBehaviour
         monsterMoveSpeed += speedReduction;              // Зниження швидкості монстрів
 
         // Balanced by RemoveMonsterAtLine when the monster dies.
-        monstersOnLines[i]++;
+        monstersOnLines[line]++;
 
         //=== Інстанс монстра з пулу ===
 
@@ -340,15 +340,15 @@ public class MonstersManager : MonoBehaviour
         GameObject monster = monstersPools[randomMonsterType][randomMonsterIndex].GetPooledObject();
 
         //Розташувати монстра в бажаному місці (Від вхідного номера лінії)
-        Vector3 monsterPos = new Vector3(xPos, linePosY[i], monster.transform.position.z);
+        Vector3 monsterPos = new Vector3(xPos, linePosY[line], monster.transform.position.z);
 
         monster.transform.position = monsterPos;
 
         //Ініціалізація монстра
-        Monster monsterObj = monster.GetComponent<Monster>();
+        Monster monsterComponent = monster.GetComponent<Monster>();
         // The object is activated before Init, so OnEnable counts the type first.
         monster.SetActive(true);
-        monsterObj.Init(i);
+        monsterComponent.Init(line);
     }
 
     //Визначення типу монстру (Перетин анлітичним способом рейнтингів із згеренованими рандомом числами)
