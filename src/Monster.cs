@@ -296,9 +296,7 @@ public class Monster : MonoBehaviour
     private string RandomDeadSound()
     {
         // Random.Range with ints excludes the upper bound, so this picks sound 1 to 4.
-        string randomSoundName = "Monster Death " + Random.Range(1, 5).ToString();
-
-        return randomSoundName;
+        return "Monster Death " + Random.Range(1, 5).ToString();
     }
 
     private void Death()

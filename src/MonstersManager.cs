@@ -276,9 +276,7 @@ public class MonstersManager : MonoBehaviour
             }
         }
 
-        index = CheckEquality(minOnList, index, listIndex);
-
-        return index;
+        return CheckEquality(minOnList, index, listIndex);
     }
 
     //1. В ході вибору індексу лінії з найменшою кількістю монстрів код може вибрати декілька ліній у яких однакова кількість монстрів.
@@ -384,9 +382,7 @@ public class MonstersManager : MonoBehaviour
 
     private int RandomMoster(int randomMonsterType)
     {
-        int randomMonsterIndex = Random.Range(0, monstersPools[randomMonsterType].Length);
-
-        return randomMonsterIndex;
+        return Random.Range(0, monstersPools[randomMonsterType].Length);
     }
 
 

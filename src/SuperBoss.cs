@@ -169,9 +169,7 @@ public class SuperBoss : MonoBehaviour
     {
         Vector3 position = monsterBossAnimation.transform.position;
         // The returned point is 2 units above the boss.
-        position = new Vector3(position.x, position.y + 2, position.z);
-
-        return position;
+        return new Vector3(position.x, position.y + 2, position.z);
     }
 
     public void EndGame()

@@ -192,8 +192,7 @@ public class UIManagerFinalBattle : MonoBehaviour
 
     void StarsVisualizing()
     {
-        float time = TimeManager.Instance.GetTime;
-        starsVisualizer.CheckStarsValue(time);
+        starsVisualizer.CheckStarsValue(TimeManager.Instance.GetTime);
     }
 
     public void ShowFailMenu()
