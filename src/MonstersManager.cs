@@ -276,9 +276,7 @@ public class MonstersManager : MonoBehaviour
             }
         }
 
-        index = CheckEquality(minOnList, index, listIndex);
-
-        return index;
+        return CheckEquality(minOnList, index, listIndex);
     }
 
     //1. В ході вибору індексу лінії з найменшою кількістю монстрів код може вибрати декілька ліній у яких однакова кількість монстрів.
@@ -311,14 +309,14 @@ public class MonstersManager : MonoBehaviour
     }
 
     //Запускає спавн монстра
-    private void SpawnMonster(int i)
+    private void SpawnMonster(int line)
     {
-        Spawn(i);
+        Spawn(line);
     }
 
     //=== Головний код спавна монстра ===
     //Має на вху один аргумент: номер лінїї на якій мається спавнитись монстр
-    private void Spawn(int i)
+    private void Spawn(int line)
     {
         // Each spawn, waves included, shortens the interval and adds speedReduction to the move
         // speed. Nothing here sets a lower limit on the interval.
@@ -326,7 +324,7 @@ public class MonstersManager : MonoBehaviour
         monsterMoveSpeed += speedReduction;              // Зниження швидкості монстрів
 
         // Balanced by RemoveMonsterAtLine when the monster dies.
-        monstersOnLines[i]++;
+        monstersOnLines[line]++;
 
         //=== Інстанс монстра з пулу ===
 
@@ -340,15 +338,15 @@ public class MonstersManager : MonoBehaviour
         GameObject monster = monstersPools[randomMonsterType][randomMonsterIndex].GetPooledObject();
 
         //Розташувати монстра в бажаному місці (Від вхідного номера лінії)
-        Vector3 monsterPos = new Vector3(xPos, linePosY[i], monster.transform.position.z);
+        Vector3 monsterPos = new Vector3(xPos, linePosY[line], monster.transform.position.z);
 
         monster.transform.position = monsterPos;
 
         //Ініціалізація монстра
-        Monster monsterObj = monster.GetComponent<Monster>();
+        Monster monsterComponent = monster.GetComponent<Monster>();
         // The object is activated before Init, so OnEnable counts the type first.
         monster.SetActive(true);
-        monsterObj.Init(i);
+        monsterComponent.Init(line);
     }
 
     //Визначення типу монстру (Перетин анлітичним способом рейнтингів із згеренованими рандомом числами)
@@ -384,9 +382,7 @@ public class MonstersManager : MonoBehaviour
 
     private int RandomMoster(int randomMonsterType)
     {
-        int randomMonsterIndex = Random.Range(0, monstersPools[randomMonsterType].Length);
-
-        return randomMonsterIndex;
+        return Random.Range(0, monstersPools[randomMonsterType].Length);
     }
 
 
