@@ -16,23 +16,21 @@ namespace OBTAVEL.ADS
 		readonly Dictionary<string, AdPosition> position_override_scenes;
 
 		public SmallBannerLifecycle() {
-			HashSet<string> hashSet = new HashSet<string>();
-			OBTAVEL.Utils.Add(hashSet, Scenes.MainMenu);
-			OBTAVEL.Utils.Add(hashSet, Scenes.PurchaseMeNew);
-			OBTAVEL.Utils.Add(hashSet, Scenes.RateMeScene);
-			OBTAVEL.Utils.Add(hashSet, Scenes.HomeADSBox);
+			not_allowed_scenes = new HashSet<string>();
+			OBTAVEL.Utils.Add(not_allowed_scenes, Scenes.MainMenu);
+			OBTAVEL.Utils.Add(not_allowed_scenes, Scenes.PurchaseMeNew);
+			OBTAVEL.Utils.Add(not_allowed_scenes, Scenes.RateMeScene);
+			OBTAVEL.Utils.Add(not_allowed_scenes, Scenes.HomeADSBox);
 			// LevelSelectScene also has a position override below, but that has no effect because
 			// this set hides the banner there.
-			OBTAVEL.Utils.Add(hashSet, Scenes.LevelSelectScene);
-			OBTAVEL.Utils.Add(hashSet, Scenes.MainScene);
-			OBTAVEL.Utils.Add(hashSet, Scenes.RunnerTutorial);
-			OBTAVEL.Utils.Add(hashSet, Scenes.Shop);
-			not_allowed_scenes = hashSet;
-			Dictionary<string, AdPosition> dictionary = new Dictionary<string, AdPosition>();
+			OBTAVEL.Utils.Add(not_allowed_scenes, Scenes.LevelSelectScene);
+			OBTAVEL.Utils.Add(not_allowed_scenes, Scenes.MainScene);
+			OBTAVEL.Utils.Add(not_allowed_scenes, Scenes.RunnerTutorial);
+			OBTAVEL.Utils.Add(not_allowed_scenes, Scenes.Shop);
+			position_override_scenes = new Dictionary<string, AdPosition>();
 			// The final battle shows the banner centred on screen instead of at the base position.
-			dictionary.Add(Scenes.FinalBattle.ToString(), AdPosition.MiddleCenter);
-			dictionary.Add(Scenes.LevelSelectScene.ToString(), AdPosition.MiddleCenter);
-			position_override_scenes = dictionary;
+			position_override_scenes.Add(Scenes.FinalBattle.ToString(), AdPosition.MiddleCenter);
+			position_override_scenes.Add(Scenes.LevelSelectScene.ToString(), AdPosition.MiddleCenter);
 		}
 
 		/// <summary>

@@ -17,15 +17,14 @@ namespace OBTAVEL.SceneManagement
 		/// enum value.
 		/// </summary>
 		public InterstitialAdsOffer() {
-			HashSet<string> hashSet = new HashSet<string>();
-			Utils.Add(hashSet, Scenes.None);
-			Utils.Add(hashSet, Scenes.MainMenu);
-			Utils.Add(hashSet, Scenes.RateMeScene);
-			Utils.Add(hashSet, Scenes.PurchaseMeNew);
-			Utils.Add(hashSet, Scenes.HomeADSBox);
-			Utils.Add(hashSet, Scenes.FinalBattleTutorial);
-			Utils.Add(hashSet, Scenes.RunnerTutorial);
-			not_allowed_interstitial = hashSet;
+			not_allowed_interstitial = new HashSet<string>();
+			Utils.Add(not_allowed_interstitial, Scenes.None);
+			Utils.Add(not_allowed_interstitial, Scenes.MainMenu);
+			Utils.Add(not_allowed_interstitial, Scenes.RateMeScene);
+			Utils.Add(not_allowed_interstitial, Scenes.PurchaseMeNew);
+			Utils.Add(not_allowed_interstitial, Scenes.HomeADSBox);
+			Utils.Add(not_allowed_interstitial, Scenes.FinalBattleTutorial);
+			Utils.Add(not_allowed_interstitial, Scenes.RunnerTutorial);
 		}
 
 		/// <summary>

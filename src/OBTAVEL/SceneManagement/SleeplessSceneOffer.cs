@@ -11,9 +11,8 @@ namespace OBTAVEL.SceneManagement
 		readonly HashSet<string> slepless_scenes;
 
 		public SleeplessSceneOffer() {
-			HashSet<string> hashSet = new HashSet<string>();
-            Utils.Add(hashSet, Scenes.LevelSelectScene);
-			slepless_scenes = hashSet;
+			slepless_scenes = new HashSet<string>();
+			Utils.Add(slepless_scenes, Scenes.LevelSelectScene);
 		}
 
 		public override HashSet<string> ScenesList() {
