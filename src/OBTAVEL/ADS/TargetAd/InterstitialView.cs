@@ -215,9 +215,9 @@ namespace OBTAVEL.ADS.TargetAd
 
             var btnGroundSprite = Resources.Load<Sprite>(resourcesRoot + "btnBg");
             var btnMuteGround = Resources.Load<Sprite>(resourcesRoot + "btnMuteGround");
-            var btnMuteGround2 = Resources.Load<Sprite>(resourcesRoot + "btnMuteOn");
+            var btnMuteOnSprite = Resources.Load<Sprite>(resourcesRoot + "btnMuteOn");
 
-            if (btnMuteGround && btnMuteGround2)
+            if (btnMuteGround && btnMuteOnSprite)
             {
                 float btnSize = ServiceContainer.canvas.sizeDelta.y * 0.11f;
                 float halfSize = btnSize * 0.5f;
@@ -237,7 +237,7 @@ namespace OBTAVEL.ADS.TargetAd
                 CanvasConstructor.AddObject("MuteGround", muteBtnVisRect, new Vector4(0f, 0f, 1f, 1f), Rect.zero, 0.5f, 0.5f).AddComponent<Image>().sprite = btnMuteGround;
 
                 muteButtonIndicatorObj = CanvasConstructor.AddObject("MuteIndicator", muteBtnVisRect, new Vector4(0f, 0f, 1f, 1f), Rect.zero, 0.5f, 0.5f);
-                muteButtonIndicatorObj.AddComponent<Image>().sprite = btnMuteGround2;
+                muteButtonIndicatorObj.AddComponent<Image>().sprite = btnMuteOnSprite;
             }
 
             CreateCloseButton(btnGroundSprite);
@@ -276,8 +276,8 @@ namespace OBTAVEL.ADS.TargetAd
             float btnSizeVis = ServiceContainer.canvas.sizeDelta.y * 0.065f;
             float halfSizeVis = btnSizeVis * 0.6f;
 
-            GameObject btnViusObj = CanvasConstructor.AddObject("CloseVisible", btnRect, out RectTransform btnVisRect, Vector4.one, new Rect(-halfSizeVis, -halfSizeVis, btnSizeVis, btnSizeVis), 0.5f, 0.5f);
-            btnViusObj.AddComponent<Image>().sprite = btnGroundSprite;
+            GameObject btnVisibleObj = CanvasConstructor.AddObject("CloseVisible", btnRect, out RectTransform btnVisRect, Vector4.one, new Rect(-halfSizeVis, -halfSizeVis, btnSizeVis, btnSizeVis), 0.5f, 0.5f);
+            btnVisibleObj.AddComponent<Image>().sprite = btnGroundSprite;
 
             closeTimer = CanvasConstructor.AddText(btnVisRect, Vector2.zero, Vector2.one, 0);
 
@@ -502,9 +502,9 @@ namespace OBTAVEL.ADS.TargetAd
                 {
                     try
                     {
-                        Texture2D container = Utils.CreateTexture2D(File.ReadAllBytes(cachedApp.GetImagePath()));
+                        Texture2D texture = Utils.CreateTexture2D(File.ReadAllBytes(cachedApp.GetImagePath()));
 
-                        if (container)
+                        if (texture)
                         {
                             GameObject imageObj = promoRect.gameObject;
                             promoImage = imageObj.AddComponent<Image>();
@@ -512,10 +512,10 @@ namespace OBTAVEL.ADS.TargetAd
 
                             // Starts fully transparent so the fade-in below can show it.
                             promoImage.color = new Color(1, 1, 1, 0);
-                            int width = container.width;
-                            int height = container.height;
+                            int width = texture.width;
+                            int height = texture.height;
 
-                            promoImage.sprite = Sprite.Create(container, new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
+                            promoImage.sprite = Sprite.Create(texture, new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
 
                             AspectRatioFitter fitter = imageObj.AddComponent<AspectRatioFitter>();
                             fitter.aspectRatio = width / (float)height;

@@ -13,9 +13,9 @@ namespace OBTAVEL.ADS.TargetAd.Android
 
         public void LoadInterstitial(AndroidJavaObject adapter, string serverParams)
         {
-            var p = TargetAdManager.ParseServerParams(serverParams);
+            var settings = TargetAdManager.ParseServerParams(serverParams);
             var intAdapter = new InterstitialAdapter(adapter);
-            var handler = new AdapterHandler(intAdapter, p);
+            var handler = new AdapterHandler(intAdapter, settings);
             TargetAdManager.LoadInterstitial(handler);
         }
 
