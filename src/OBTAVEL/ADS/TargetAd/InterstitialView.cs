@@ -193,7 +193,7 @@ namespace OBTAVEL.ADS.TargetAd
             handler.Play();
             rawView.texture = handler.texture;
 
-            AnalyticsManager.LogEvent("OBTAVELTargetAd", "Restart");
+            AnalyticsManager.LogEvent(TargetAdManager.analitycEvent, "Restart");
             UpdateTimer();
         }
 
@@ -466,7 +466,7 @@ namespace OBTAVEL.ADS.TargetAd
                 // the clip is muted and sped up to run out quickly.
                 if (handler.canSetTime)
                 {
-                    handler.time = (double)((float)handler.frameCount / handler.frameRate);
+                    handler.time = handler.frameCount / handler.frameRate;
                 }
                 else
                 {
@@ -496,9 +496,9 @@ namespace OBTAVEL.ADS.TargetAd
             }
             else
             {
-                // The promo image is read from cache only when its status is 200; if it is missing
+                // The promo image is read from cache only when its status is OK; if it is missing
                 // or unreadable, the ad goes on without it.
-                if ((int)cachedApp.imageStatus == 200)
+                if (cachedApp.imageStatus == System.Net.HttpStatusCode.OK)
                 {
                     try
                     {
@@ -570,7 +570,7 @@ namespace OBTAVEL.ADS.TargetAd
 
             // The speed is set so the resize takes about 0.7 seconds whatever the distance; for
             // example, moving from 200 to 60 gives 200 units per second.
-            float multiplierPanelHeigh = 1f / 0.7f * Mathf.Abs(bottomPanelRect.sizeDelta.y - height);
+            float multiplierPanelHeigh = 1f / openInterDuration * Mathf.Abs(bottomPanelRect.sizeDelta.y - height);
 
             // MoveTowards lands exactly on the target, so this exact float comparison does end the
             // loop.
@@ -633,7 +633,7 @@ namespace OBTAVEL.ADS.TargetAd
 
             tempPos = installButtonRect.anchoredPosition;
 
-            float multiplierPositionBtn = 1f / 0.7f * Vector2.Distance(tempPos, targetBtnPos);
+            float multiplierPositionBtn = 1f / openInterDuration * Vector2.Distance(tempPos, targetBtnPos);
 
             while (tempPos != targetBtnPos)
             {

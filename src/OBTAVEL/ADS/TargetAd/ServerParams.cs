@@ -10,7 +10,7 @@ namespace OBTAVEL.ADS.TargetAd
         /// <summary>
         /// Defaults in seconds: 5 for delay, with Any content allowing all media kinds.
         /// </summary>
-        public int delay = 5;
+        public int delay = delayCloseSeconds;
         public AdContent content = AdContent.Any;
 
         public const int delayCloseSeconds = 5;
