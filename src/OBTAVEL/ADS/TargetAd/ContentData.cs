@@ -44,19 +44,19 @@ namespace OBTAVEL.ADS.TargetAd
         public static LoadableContentData LoadData(Action<ContentData> result, string group)
         {
             ContentData data_to_return = null;
-            if (string.IsNullOrEmpty(@group))
+            if (string.IsNullOrEmpty(group))
             {
                 group = OBTAVELSettings.settings.ads_target_group; //For backwards compatibility (This is not recommended)
             }
-            else if (@group == OBTAVEL.ADS.TargetAd.ServerParams.mainGroupName)
+            else if (group == OBTAVEL.ADS.TargetAd.ServerParams.mainGroupName)
             {
                 // The main group maps to the same file and URL suffix as an empty group, so both
                 // share one cache file.
-                @group =
+                group =
                     string.Empty; //Main group saves same path as inapps group removed for backwards compatibility.
             }
 
-            var filePath = Path.Combine(Application.temporaryCachePath, storageFileName + @group);
+            var filePath = Path.Combine(Application.temporaryCachePath, storageFileName + group);
             if (File.Exists(filePath))
             {
                 try
@@ -79,7 +79,7 @@ namespace OBTAVEL.ADS.TargetAd
                 }
             }
 
-            return new LoadableContentData(result, data_to_return, @group);
+            return new LoadableContentData(result, data_to_return, group);
         }
 
         public CachedApp this[int i]
@@ -255,7 +255,7 @@ namespace OBTAVEL.ADS.TargetAd
             var json = JsonUtility.ToJson(this);
             try
             {
-                File.WriteAllText(Path.Combine(Application.temporaryCachePath, storageFileName + @group), json);
+                File.WriteAllText(Path.Combine(Application.temporaryCachePath, storageFileName + group), json);
             }
             catch (Exception e)
             {

@@ -19,7 +19,7 @@ namespace OBTAVEL.ADS.TargetAd
         {
             this.complete = complete;
             this.obsoletedData = obsoletedData;
-            this.group = @group;
+            this.group = group;
 
             string platform = string.Empty;
             // Editor platforms fetch the list of their matching device; any other platform leaves
@@ -36,7 +36,7 @@ namespace OBTAVEL.ADS.TargetAd
                     break;
             }
 
-            var url = ftpRoot + fileName + platform + @group + ".json";
+            var url = ftpRoot + fileName + platform + group + ".json";
             webRequest = UnityWebRequest.Get(url);
             operation = webRequest.SendWebRequest();
         }
@@ -107,14 +107,14 @@ namespace OBTAVEL.ADS.TargetAd
 
                         // Stamped with today so LoadData reuses the file until the date changes.
                         data_to_return.createDate = DateTime.Today.ToBinary();
-                        data_to_return.group = @group;
+                        data_to_return.group = group;
                     }
                     else if (obsoletedData != null)
                     {
                         //Fallback to obsoleted data
                         data_to_return = obsoletedData;
                         data_to_return.createDate = DateTime.Today.ToBinary();
-                        data_to_return.group = @group;
+                        data_to_return.group = group;
                     }
 
                     complete?.Invoke(data_to_return);
