@@ -25,7 +25,7 @@ namespace OBTAVEL.ADS
 
         public override AdNetwork GetNetworkType()
         {
-            return AdNetwork.MidnightAdvert;
+            return AdNetwork.AdMobMid;
         }
         
         protected override string GetBannerParam()
