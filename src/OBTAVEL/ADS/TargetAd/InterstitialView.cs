@@ -193,7 +193,7 @@ namespace OBTAVEL.ADS.TargetAd
             handler.Play();
             rawView.texture = handler.texture;
 
-            AnalyticsManager.LogEvent("OBTAVELTargetAd", "Restart");
+            AnalyticsManager.LogEvent(TargetAdManager.analitycEvent, "Restart");
             UpdateTimer();
         }
 
@@ -215,9 +215,9 @@ namespace OBTAVEL.ADS.TargetAd
 
             var btnGroundSprite = Resources.Load<Sprite>(resourcesRoot + "btnBg");
             var btnMuteGround = Resources.Load<Sprite>(resourcesRoot + "btnMuteGround");
-            var btnMuteGround2 = Resources.Load<Sprite>(resourcesRoot + "btnMuteOn");
+            var btnMuteOnSprite = Resources.Load<Sprite>(resourcesRoot + "btnMuteOn");
 
-            if (btnMuteGround && btnMuteGround2)
+            if (btnMuteGround && btnMuteOnSprite)
             {
                 float btnSize = ServiceContainer.canvas.sizeDelta.y * 0.11f;
                 float halfSize = btnSize * 0.5f;
@@ -237,7 +237,7 @@ namespace OBTAVEL.ADS.TargetAd
                 CanvasConstructor.AddObject("MuteGround", muteBtnVisRect, new Vector4(0f, 0f, 1f, 1f), Rect.zero, 0.5f, 0.5f).AddComponent<Image>().sprite = btnMuteGround;
 
                 muteButtonIndicatorObj = CanvasConstructor.AddObject("MuteIndicator", muteBtnVisRect, new Vector4(0f, 0f, 1f, 1f), Rect.zero, 0.5f, 0.5f);
-                muteButtonIndicatorObj.AddComponent<Image>().sprite = btnMuteGround2;
+                muteButtonIndicatorObj.AddComponent<Image>().sprite = btnMuteOnSprite;
             }
 
             CreateCloseButton(btnGroundSprite);
@@ -276,8 +276,8 @@ namespace OBTAVEL.ADS.TargetAd
             float btnSizeVis = ServiceContainer.canvas.sizeDelta.y * 0.065f;
             float halfSizeVis = btnSizeVis * 0.6f;
 
-            GameObject btnViusObj = CanvasConstructor.AddObject("CloseVisible", btnRect, out RectTransform btnVisRect, Vector4.one, new Rect(-halfSizeVis, -halfSizeVis, btnSizeVis, btnSizeVis), 0.5f, 0.5f);
-            btnViusObj.AddComponent<Image>().sprite = btnGroundSprite;
+            GameObject btnVisibleObj = CanvasConstructor.AddObject("CloseVisible", btnRect, out RectTransform btnVisRect, Vector4.one, new Rect(-halfSizeVis, -halfSizeVis, btnSizeVis, btnSizeVis), 0.5f, 0.5f);
+            btnVisibleObj.AddComponent<Image>().sprite = btnGroundSprite;
 
             closeTimer = CanvasConstructor.AddText(btnVisRect, Vector2.zero, Vector2.one, 0);
 
@@ -466,7 +466,7 @@ namespace OBTAVEL.ADS.TargetAd
                 // the clip is muted and sped up to run out quickly.
                 if (handler.canSetTime)
                 {
-                    handler.time = (double)((float)handler.frameCount / handler.frameRate);
+                    handler.time = handler.frameCount / handler.frameRate;
                 }
                 else
                 {
@@ -496,15 +496,15 @@ namespace OBTAVEL.ADS.TargetAd
             }
             else
             {
-                // The promo image is read from cache only when its status is 200; if it is missing
+                // The promo image is read from cache only when its status is OK; if it is missing
                 // or unreadable, the ad goes on without it.
-                if ((int)cachedApp.imageStatus == 200)
+                if (cachedApp.imageStatus == System.Net.HttpStatusCode.OK)
                 {
                     try
                     {
-                        Texture2D container = Utils.CreateTexture2D(File.ReadAllBytes(cachedApp.GetImagePath()));
+                        Texture2D texture = Utils.CreateTexture2D(File.ReadAllBytes(cachedApp.GetImagePath()));
 
-                        if (container)
+                        if (texture)
                         {
                             GameObject imageObj = promoRect.gameObject;
                             promoImage = imageObj.AddComponent<Image>();
@@ -512,10 +512,10 @@ namespace OBTAVEL.ADS.TargetAd
 
                             // Starts fully transparent so the fade-in below can show it.
                             promoImage.color = new Color(1, 1, 1, 0);
-                            int width = container.width;
-                            int height = container.height;
+                            int width = texture.width;
+                            int height = texture.height;
 
-                            promoImage.sprite = Sprite.Create(container, new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
+                            promoImage.sprite = Sprite.Create(texture, new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
 
                             AspectRatioFitter fitter = imageObj.AddComponent<AspectRatioFitter>();
                             fitter.aspectRatio = width / (float)height;
@@ -570,7 +570,7 @@ namespace OBTAVEL.ADS.TargetAd
 
             // The speed is set so the resize takes about 0.7 seconds whatever the distance; for
             // example, moving from 200 to 60 gives 200 units per second.
-            float multiplierPanelHeigh = 1f / 0.7f * Mathf.Abs(bottomPanelRect.sizeDelta.y - height);
+            float multiplierPanelHeigh = 1f / openInterDuration * Mathf.Abs(bottomPanelRect.sizeDelta.y - height);
 
             // MoveTowards lands exactly on the target, so this exact float comparison does end the
             // loop.
@@ -633,7 +633,7 @@ namespace OBTAVEL.ADS.TargetAd
 
             tempPos = installButtonRect.anchoredPosition;
 
-            float multiplierPositionBtn = 1f / 0.7f * Vector2.Distance(tempPos, targetBtnPos);
+            float multiplierPositionBtn = 1f / openInterDuration * Vector2.Distance(tempPos, targetBtnPos);
 
             while (tempPos != targetBtnPos)
             {
