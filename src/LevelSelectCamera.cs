@@ -29,16 +29,16 @@ public class LevelSelectCamera : MonoBehaviour {
         // Aspect codes map to the serialized factors; any unknown code falls back to the 16:10
         // factor.
         switch(ScreenAspectChecker.GetScreenAspect()) {
-            case 4:
+            case ScreenAspectChecker.screenAspect.Aspect_4_3:
                 sizeParametr = sizeParam_4_3;
                 break;
-            case 9:
+            case ScreenAspectChecker.screenAspect.Aspect_16_9:
                 sizeParametr = sizeParam_16_9;
                 break;
-            case 10:
+            case ScreenAspectChecker.screenAspect.Aspect_16_10:
                 sizeParametr = sizeParam_16_10;
                 break;
-            case 18:
+            case ScreenAspectChecker.screenAspect.Aspect_18_9:
                 sizeParametr = sizeParam_18_9;
                 break;
             default:

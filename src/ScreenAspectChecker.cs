@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Classifies the screen's shape. Callers switch on the result both with the plain codes (4, 9,
-/// 10, 18) and with the screenAspect names, so the names are int constants of those codes.
+/// Classifies the screen's shape. Callers switch on the result with the screenAspect names, int
+/// constants of the codes 4, 9, 10 and 18.
 /// </summary>
 public static class ScreenAspectChecker
 {
