@@ -47,8 +47,7 @@ public class FlyMonster : DynamicObstacle
     {
         // Int Random.Range excludes the max, so the result is "Monster Death 1" to "Monster Death
         // 4".
-        string s = "Monster Death " + Random.Range(1, 5).ToString();
-        return s;
+        return "Monster Death " + Random.Range(1, 5).ToString();
     }
 
     protected override void OnDisable()

@@ -174,8 +174,7 @@ public class MonetControl : MonoBehaviour
 
 	private float xInc()
 	{
-		float num = Mathf.Abs(base.transform.position.x - pers.position.x);
-		return num;
+		return Mathf.Abs(base.transform.position.x - pers.position.x);
 	}
 
 	private void ResetInitMoving()

@@ -101,14 +101,12 @@ public class ParalaxControl : MonoBehaviour
 	{
 		// Jumps two widths of the other sprite, minus a 0.1 overlap. For example, x = -20 with
 		// width 10 gives -0.1. Sprite bounds are local, so scale is ignored.
-		float x = paralaxObj[initNmbr].position.x + (paralaxSprRend[secondaryNmbr].sprite.bounds.size.x * 2f - 0.1f);
-		return x;
+		return paralaxObj[initNmbr].position.x + (paralaxSprRend[secondaryNmbr].sprite.bounds.size.x * 2f - 0.1f);
 	}
 
 	private float DefaultParalaxPosX()
 	{
-		float x = DefaultPosX;
-		return x;
+		return DefaultPosX;
 	}
 
 	public void MoveY(float needPosY)

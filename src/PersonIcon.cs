@@ -78,8 +78,7 @@ public class PersonIcon : MonoBehaviour
 
 	private void SplintsActive(float fade)
 	{
-		Image[] array = splints;
-		foreach (Image splint in array)
+		foreach (Image splint in splints)
 		{
 			SplintActive(splint, fade);
 		}

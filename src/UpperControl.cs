@@ -13,8 +13,7 @@ public class UpperControl : MonoBehaviour {
 
     public float EndRightPosX() {
         // This uses the sprite's local bounds, so the result ignores any scale on rightObj.
-        float endRightPos = rightObj.position.x + rightObjSprRend.sprite.bounds.size.x;
-        return endRightPos;
+        return rightObj.position.x + rightObjSprRend.sprite.bounds.size.x;
     }
 
     void Update () {

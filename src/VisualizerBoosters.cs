@@ -37,8 +37,7 @@ public class VisualizerBoosters : MonoBehaviour
         // Each tick removes fixedDeltaTime / time of the fill. For example, 0.02 / 10 = 0.002 per
         // tick, which empties a full icon in 500 ticks, about 10 seconds. A time of 0 gives
         // infinity, so the icon empties on the first tick.
-        float newFillAmount = Time.fixedDeltaTime / time;
-        return newFillAmount;
+        return Time.fixedDeltaTime / time;
     }
 
     void FillAmountReduce(Image icon, float boosterTime)
