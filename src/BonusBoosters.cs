@@ -21,29 +21,29 @@ public class BonusBoosters : MonoBehaviour
         transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 
 
-        int scaleChecker;
-        Vector3 koef;
+        int direction;
+        Vector3 endScale;
         if(transform.parent.parent.localScale.x < 0)
         {
-            scaleChecker = -1;
-            koef = new Vector3(-1, 1, 1);
+            direction = -1;
+            endScale = new Vector3(-1, 1, 1);
         }
         else
         {
-            scaleChecker = 1;
-            koef = new Vector3(1, 1, 1);
+            direction = 1;
+            endScale = new Vector3(1, 1, 1);
         }
-        scaleTween = transform.DOScale(koef, .5f);
-        MoveX(scaleChecker);
+        scaleTween = transform.DOScale(endScale, .5f);
+        MoveX(direction);
         MoveY(endParent);
     }
 
-    void MoveX(int scaleChecker)
+    void MoveX(int direction)
     {
         // The second leg reads localPosition when the first ends, so the total offset is 1 + 2 = 3
         // units.
-        moveXTween = transform.DOLocalMoveX(transform.localPosition.x + scaleChecker, 0.25f).SetEase(Ease.InCubic)
-            .OnComplete(() => moveXTween = transform.DOLocalMoveX(transform.localPosition.x + 2 * scaleChecker, 0.25f).SetEase(Ease.OutSine));
+        moveXTween = transform.DOLocalMoveX(transform.localPosition.x + direction, 0.25f).SetEase(Ease.InCubic)
+            .OnComplete(() => moveXTween = transform.DOLocalMoveX(transform.localPosition.x + 2 * direction, 0.25f).SetEase(Ease.OutSine));
     }
 
     void MoveY(Transform endParent)

@@ -101,9 +101,9 @@ public class CameraControl : MonoBehaviour
     {
         // Closes a fraction of the gap each step, for example gap 4 × 0.02 × speed 5 = 0.4 units.
         // The parallax gets the same delta.
-        float cameraPos = (yPos - transform.position.y) * Time.fixedDeltaTime * speed;
-        transform.Translate(Vector3.up * cameraPos);
-        paralax.Move(cameraPos);
+        float stepY = (yPos - transform.position.y) * Time.fixedDeltaTime * speed;
+        transform.Translate(Vector3.up * stepY);
+        paralax.Move(stepY);
     }
 
     void MoveOnY(Transform camera, Tween tween, float cameraPosY, float time)

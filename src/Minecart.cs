@@ -31,10 +31,10 @@ public class Minecart : StaticObstacle
 		// Booster spawn point is the right edge of the world-space render bounds, half an extent
 		// above the pivot. For example, pivot (5, 2) with extents (1, 0.8) gives (6, 2.4).
 		float x = base.transform.position.x + rend.bounds.extents.x;
-		float num = base.transform.position.y + rend.bounds.extents.y * 0.5f;
-		Vector3 vector = new Vector3(x, num, base.transform.position.z);
+		float y = base.transform.position.y + rend.bounds.extents.y * 0.5f;
+		Vector3 pos = new Vector3(x, y, base.transform.position.z);
 		AudioController.PlaySound("Kystu");
-		BoosterInit(vector);
+		BoosterInit(pos);
 	}
 
 	private void ColliderActive(bool active)

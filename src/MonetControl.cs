@@ -143,8 +143,8 @@ public class MonetControl : MonoBehaviour
 			if (pers != null && !playGroundControl.IsPause())
 			{
 				// The target is one unit above the runner's pivot, and the coin keeps its own z.
-				Vector3 b = new Vector3(pers.position.x, pers.position.y + 1f, base.transform.position.z);
-				base.transform.position = Vector3.Lerp(base.transform.position, b, SpeedCalculate());
+				Vector3 target = new Vector3(pers.position.x, pers.position.y + 1f, base.transform.position.z);
+				base.transform.position = Vector3.Lerp(base.transform.position, target, SpeedCalculate());
 			}
 			Invoke("MoveToPers", Time.fixedDeltaTime);
 		}
@@ -156,20 +156,20 @@ public class MonetControl : MonoBehaviour
 
 	private float SpeedCalculate()
 	{
-		float num;
+		float lerpFraction;
 		// The Lerp fraction is power divided by horizontal distance, so it grows as the coin
 		// closes in, and it is 1.8 times larger when the coin is left of the runner. For example,
 		// power 0.2 at distance 4 gives 0.05, or 0.09 when behind. At zero distance the float
 		// division gives infinity, which Lerp clamps to 1.
 		if (base.transform.position.x < pers.position.x)
 		{
-			num = _magnetPower / xInc() * 1.8f;
+			lerpFraction = _magnetPower / xInc() * 1.8f;
 		}
 		else
 		{
-			num = _magnetPower / xInc();
+			lerpFraction = _magnetPower / xInc();
 		}
-		return num;
+		return lerpFraction;
 	}
 
 	private float xInc()

@@ -91,9 +91,9 @@ public class ParalaxControl : MonoBehaviour
 			float y = paralaxObj[initNmbr].position.y;
 			float z = paralaxObj[initNmbr].position.z;
 			paralaxObj[initNmbr].position = new Vector3(x, y, z);
-			int num = initNmbr;
+			int reloadedNmbr = initNmbr;
 			initNmbr = secondaryNmbr;
-			secondaryNmbr = num;
+			secondaryNmbr = reloadedNmbr;
 		}
 	}
 

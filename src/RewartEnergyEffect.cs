@@ -61,10 +61,10 @@ public class RewartEnergyEffect : MonoBehaviour
     public void Move(GameObject effect, Vector3 pos)
     {
         Vector3 Screenpos = viewGameCamera.WorldToScreenPoint(pos);
-        Vector3 koef = ui_Camera.ScreenToWorldPoint(Screenpos);
+        Vector3 uiTargetPos = ui_Camera.ScreenToWorldPoint(Screenpos);
 
 
-        effect.transform.DOMoveX(koef.x, moveSpeed).SetSpeedBased(isSetSpeed).SetEase(easing_X);
-        effect.transform.DOMoveY(koef.y, moveSpeed).SetSpeedBased(isSetSpeed).SetEase(easing_Y).OnComplete(() => {effect.SetActive(false); });
+        effect.transform.DOMoveX(uiTargetPos.x, moveSpeed).SetSpeedBased(isSetSpeed).SetEase(easing_X);
+        effect.transform.DOMoveY(uiTargetPos.y, moveSpeed).SetSpeedBased(isSetSpeed).SetEase(easing_Y).OnComplete(() => {effect.SetActive(false); });
     }
 }

@@ -362,13 +362,13 @@ public class UIManager : MonoBehaviour {
     }
 
     private void ReshuffleDisactiveIcons() {
-        int j = iconsPositions.Length;
-        int g = personIcons.Count;
+        int slotCount = iconsPositions.Length;
+        int freeLeft = personIcons.Count;
         for (int i = 0; i < personIcons.Count; i++) {
             // With 5 slots and 2 free icons, the free icons go to slots 3 and 4; this needs active
             // plus free icons to be no more than the number of slots.
-            personIcons[i].Move(iconsPositions[j - g].position);
-            g--;
+            personIcons[i].Move(iconsPositions[slotCount - freeLeft].position);
+            freeLeft--;
         }
     }
 

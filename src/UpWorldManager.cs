@@ -127,9 +127,9 @@ public class UpWorldManager : MonoBehaviour {
     }
 
     void InstPlatf() {
-        int t = UnityEngine.Random.Range(0,2);
+        int poolIndex = UnityEngine.Random.Range(0,2);
 
-        GameObject platf = platformsPools[t].GetPooledObject();
+        GameObject platf = platformsPools[poolIndex].GetPooledObject();
         activePlatforms.Add(platf);
         int currentIndex = activePlatforms.Count - 1;
 
