@@ -533,20 +533,20 @@ public class WorldManager : MonoBehaviour
     /// follow a type above 3. Any greater height needs the previous platform to be above type 3 and
     /// above height 1.
     /// </summary>
-    int CheckConditions(int typeHeignt, int platfType, int k, int endNmbr)
+    int CheckConditions(int typeHeignt, int platfType, int needListIndex, int endNmbr)
     {
         if (platfType > 3)
         {
             if (platformControls[endNmbr].FindTypeHeight() == 0)
             {
-                return k;
+                return needListIndex;
             }
         }
         else if (typeHeignt == 1)
         {
             if (platformControls[endNmbr].FindType() > 3)
             {
-                return k;
+                return needListIndex;
             }
         }
         else
@@ -555,48 +555,48 @@ public class WorldManager : MonoBehaviour
             {
                 if (platformControls[endNmbr].FindTypeHeight() > 1)
                 {
-                    return k;
+                    return needListIndex;
                 }
             }
         }
         return RandIterSawn();
     }
 
-    int CheckDiversity(int k, int endNmbr)
+    int CheckDiversity(int needListIndex, int endNmbr)
     {
         int countDiversity = 0;
-        int dif;
+        int lookBack;
 
         // Looks back over at most minDifferentPlatf of the latest active names, or fewer when
         // fewer exist; a candidate matching any of them is redrawn.
         if (endNmbr + 1 < minDifferentPlatf)
         {
-            dif = endNmbr + 1;
-        }else { dif = minDifferentPlatf; }
+            lookBack = endNmbr + 1;
+        }else { lookBack = minDifferentPlatf; }
 
-        for (int i = 0; i < dif; i++)
+        for (int i = 0; i < lookBack; i++)
         {
-            if (activePlatfName[endNmbr - i] != needListPlatf[k].name)
+            if (activePlatfName[endNmbr - i] != needListPlatf[needListIndex].name)
             {
                 countDiversity++;
             }
         }
 
 
-        if (countDiversity == dif)
-            return k;
+        if (countDiversity == lookBack)
+            return needListIndex;
 
         return RandIterSawn();
     }
 
-    void InstPlatf(int k)
+    void InstPlatf(int needListIndex)
     {   // Create new plaform
-        GameObject _platform = Instantiate(needListPlatf[k]);
+        GameObject _platform = Instantiate(needListPlatf[needListIndex]);
         existPlatforms.Add(_platform);
 
         int platformIndex = existPlatforms.Count - 1;
 
-        _platform.name = needListPlatf[k].name;
+        _platform.name = needListPlatf[needListIndex].name;
         activePlatfName.Add(_platform.name);
 
         activePlatforms.Add(_platform);
@@ -862,14 +862,14 @@ public class WorldManager : MonoBehaviour
                 InstManyMonet(platfParent, platfCntrl, startXPos, amountMonets);
             }
 
-            int platDiff = Random.Range(0, 101);
+            int hangingRoll = Random.Range(0, 101);
             // Assumes the platform is not first in the list; index 0 would make platfIndex - 1
             // equal -1 and throw.
             int platfIndex = platformControls.IndexOf(platfCntrl);
 
             // Hanging obstacles only appear after the start layout, not after a fatal pit, only in
             // Jungle or Winter, and only above level One.
-            if ( platDiff <= hangingObstacleChance && isEndStartGener && !platformControls[platfIndex-1].IsFatalPit && worldType < LevelManager.WorldType.Desert && levelManager.SelectedLevel > LevelManager.Levels.Level_1)
+            if ( hangingRoll <= hangingObstacleChance && isEndStartGener && !platformControls[platfIndex-1].IsFatalPit && worldType < LevelManager.WorldType.Desert && levelManager.SelectedLevel > LevelManager.Levels.Level_1)
             {
                 SpawnHangingObst(platfParent, platfCntrl, hangingObstType);
             }
@@ -1028,14 +1028,14 @@ public class WorldManager : MonoBehaviour
     void CheckSpawnObsctacle(Transform platfParent, PlatformsControl platfCntrl)
     {
         int randInt = Random.Range(0, 101);
-        int k = platfCntrl.FindTypeHeight();
+        int heightType = platfCntrl.FindTypeHeight();
         int nmbrPlatfInList = platformControls.IndexOf(platfCntrl);
 
         // A static obstacle needs a low platform (height below 2), no hanging obstacle and no
         // booster, and a flat, non-pit platform right before it. The roll Range(0, 101) gives
         // values 0 to 100, so a chance of 100 or more always passes.
         if (randInt <= staticObstacleChance &&
-              platfCntrl.isHaveHangingObstacle == false && k < 2 && platfCntrl.HaveBoosters == false
+              platfCntrl.isHaveHangingObstacle == false && heightType < 2 && platfCntrl.HaveBoosters == false
               && platformControls[nmbrPlatfInList - 1].FindTypeHeight() == 0 && platformControls[nmbrPlatfInList - 1].IsFatalPit == false)
         {
             SpawnStaticObst(platfParent, platfCntrl);
@@ -1053,39 +1053,39 @@ public class WorldManager : MonoBehaviour
     {
         playGroundControl.ObstacleCount++;
         platfCntrl.isHaveHangingObstacle = true;
-        GameObject _stObstacle = poolHangingObstacle.GetPooledObject();
-        _stObstacle.transform.parent = platfCntrl.GetUpPlatform().transform;
-        _stObstacle.transform.localPosition = new Vector3(0, 0, -1);
-        _stObstacle.transform.DOScale(1, 0);
-        _stObstacle.GetComponent<HangingTypeChecker>().SetType(typeObst);
-        _stObstacle.SetActive(true);
+        GameObject obstacle = poolHangingObstacle.GetPooledObject();
+        obstacle.transform.parent = platfCntrl.GetUpPlatform().transform;
+        obstacle.transform.localPosition = new Vector3(0, 0, -1);
+        obstacle.transform.DOScale(1, 0);
+        obstacle.GetComponent<HangingTypeChecker>().SetType(typeObst);
+        obstacle.SetActive(true);
     }
 
     void SpawnDynamicObst(Transform platfParent, PlatformsControl platfCntrl)
     {
         playGroundControl.ObstacleCount++;
-        GameObject _stObstacle = poolDynamicObstacle[Random.Range(0, 2)].GetPooledObject();
-        DynamicObstacle dynamicObstacle = _stObstacle.GetComponent<DynamicObstacle>();
+        GameObject obstacle = poolDynamicObstacle[Random.Range(0, 2)].GetPooledObject();
+        DynamicObstacle dynamicObstacle = obstacle.GetComponent<DynamicObstacle>();
         dynamicObstacles.Add(dynamicObstacle);
 
         // Placed in front of the first active character's lane, 21 units ahead of the camera, and
         // not on the platform itself.
         float yPos = CheckHeightLine(playGroundControl.ActivePersons[0].transform.position.y) + dynamicObstacle.yFactorOnLocation;
         float xPos = CameraControl.Instance.transform.position.x + 21;
-        Vector3 _pos = new Vector3(xPos, yPos, _stObstacle.transform.position.z);
-            _stObstacle.transform.position = _pos;
-        _stObstacle.transform.parent = platfParent;
-        _stObstacle.SetActive(true);
+        Vector3 _pos = new Vector3(xPos, yPos, obstacle.transform.position.z);
+            obstacle.transform.position = _pos;
+        obstacle.transform.parent = platfParent;
+        obstacle.SetActive(true);
     }
 
     void SpawnStaticObst(Transform platfParent, PlatformsControl platfCntrl)
     {
         playGroundControl.ObstacleCount++;
-        GameObject _stObstacle = poolStaticObstacle.GetPooledObject();
-        _stObstacle.transform.parent = platfParent;
+        GameObject obstacle = poolStaticObstacle.GetPooledObject();
+        obstacle.transform.parent = platfParent;
         float yPos = platfCntrl.SprRendCount("y");
-        _stObstacle.transform.localPosition = new Vector3(0.2f + Random.Range(0, 9) * 0.1f, yPos - 0.8f, -1);
-        _stObstacle.SetActive(true);
+        obstacle.transform.localPosition = new Vector3(0.2f + Random.Range(0, 9) * 0.1f, yPos - 0.8f, -1);
+        obstacle.SetActive(true);
     }
 
     /// <summary>
@@ -1093,16 +1093,16 @@ public class WorldManager : MonoBehaviour
     /// </summary>
     private float CheckHeightLine(float persPos_Y)
     {
-        float humanLvl = 0;
+        float monsterPosY = 0;
         for (int i = 0; i < linesPosition.Length; i++)
         {
             if (persPos_Y < linesPosition[i])
             {
-                humanLvl = monsterPosiotionOnLines[i];
+                monsterPosY = monsterPosiotionOnLines[i];
                 break;
             }
         }
-        return humanLvl;
+        return monsterPosY;
     }
     #endregion
 }
