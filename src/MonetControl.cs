@@ -163,16 +163,16 @@ public class MonetControl : MonoBehaviour
 		// division gives infinity, which Lerp clamps to 1.
 		if (base.transform.position.x < pers.position.x)
 		{
-			lerpFraction = _magnetPower / xInc() * 1.8f;
+			lerpFraction = _magnetPower / XDistanceToPers() * 1.8f;
 		}
 		else
 		{
-			lerpFraction = _magnetPower / xInc();
+			lerpFraction = _magnetPower / XDistanceToPers();
 		}
 		return lerpFraction;
 	}
 
-	private float xInc()
+	private float XDistanceToPers()
 	{
 		return Mathf.Abs(base.transform.position.x - pers.position.x);
 	}
