@@ -153,7 +153,7 @@ public class Obstacle : MonoBehaviour
 		if (!thisDisactive)
 		{
 			thisDisactive = true;
-			if (FindType() == 2)
+			if (FindType() == (int)Definition.Hanging)
 			{
 				base.transform.parent.gameObject.SetActive(false);
 			}

@@ -882,7 +882,7 @@ public class WorldManager : MonoBehaviour
         // nothing is spawned for it.
         switch (platfCntrl.FindType())
         {
-            case 1:
+            case (int)PlatformsControl.TypePlatform.PlatformAndSmalPlatf:
                 {
                     startXPos = 2.3f; 
                     amountMonets = 5; 
@@ -890,7 +890,7 @@ public class WorldManager : MonoBehaviour
                     isFlyingPlatform = true;
                     break;
                 }
-            case 2:
+            case (int)PlatformsControl.TypePlatform.PlatformAndBigPlatf:
                 {
                     startXPos = 2.5f;
                     amountMonets = 7;
@@ -898,7 +898,7 @@ public class WorldManager : MonoBehaviour
                     isFlyingPlatform = true;
                     break;
                 }
-            case 6:
+            case (int)PlatformsControl.TypePlatform.CuttingAndSmalPlatf:
                 {
                     startXPos = 2.3f;
                     amountMonets = 5;
@@ -962,7 +962,7 @@ public class WorldManager : MonoBehaviour
 
         // On flying types the pickup sits at x 1; on other types it is centered on the platform's
         // width.
-        if (platfCntrl.FindType() == 1 || platfCntrl.FindType() == 2 || platfCntrl.FindType() == 6)
+        if (platfCntrl.FindType() == (int)PlatformsControl.TypePlatform.PlatformAndSmalPlatf || platfCntrl.FindType() == (int)PlatformsControl.TypePlatform.PlatformAndBigPlatf || platfCntrl.FindType() == (int)PlatformsControl.TypePlatform.CuttingAndSmalPlatf)
         {
             xPos = 1;
         }
