@@ -24,12 +24,12 @@ public class DynamicObstacle : Obstacle
     {
         base.Start();
         // Objects whose x falls below the camera x at start or reinit get disabled by subclasses.
-        disabledPosX = CameraControl.Instance.transform.position.x; ;
+        disabledPosX = CameraControl.Instance.transform.position.x;
     }
 
     protected override void InitState()
     {
-        disabledPosX = CameraControl.Instance.transform.position.x; ;
+        disabledPosX = CameraControl.Instance.transform.position.x;
     }
 
     public void SetSlowMotionSpeed(float decelerationForce)

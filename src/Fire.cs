@@ -46,7 +46,7 @@ public class Fire : MonoBehaviour
     void SetRotation()
     {
         // Random.Range with int arguments returns 0 to 359, so the angle is always a whole degree.
-        float rand = (float)Random.Range(0, 360);
+        float rand = Random.Range(0, 360);
         mainEffectParent.transform.eulerAngles = new Vector3(0, 0, rand);
     }
 }

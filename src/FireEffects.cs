@@ -33,7 +33,7 @@ public class FireEffects : MonoBehaviour
 
     void SetRotation()
     {
-        float rand = (float)Random.Range(0, 360);
+        float rand = Random.Range(0, 360);
         mainEffectParent.transform.eulerAngles = new Vector3(0, 0, rand);
     }
 

@@ -35,7 +35,7 @@ public class Hit : MonoBehaviour {
 
     void SetRotation()
     {
-        float rand = (float)Random.Range(0, 360);
+        float rand = Random.Range(0, 360);
         mainEffectParent.transform.eulerAngles = new Vector3(0, 0, rand);
     }
 
