@@ -1,6 +1,6 @@
-// Stand-in for the engine's device language (SystemLanguage, Application.systemLanguage) and
-// vibration (Handheld), for the game's scripts to build and run without the engine.
-// Also clears the static state of the UI and media stand-ins on Engine.Reset.
+// Stand-in for the engine's device language (SystemLanguage, Application.systemLanguage), for the
+// game's scripts to build and run without the engine. Also clears the static state of the
+// language and audio stand-ins on Engine.Reset.
 namespace UnityEngine
 {
     public enum SystemLanguage
@@ -18,22 +18,6 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage = SystemLanguage.English;
     }
 
-    public static partial class Handheld
-    {
-        /// <summary>Stand-in only: how many times the device was asked to vibrate.</summary>
-        public static int vibrateCount { get; private set; }
-
-        public static void Vibrate()
-        {
-            vibrateCount++;
-        }
-
-        internal static void ResetCount()
-        {
-            vibrateCount = 0;
-        }
-    }
-
     internal static class MediaStandInsReset
     {
 #pragma warning disable CA2255 // runs once when the stand-ins load, to hook Engine.Resetting
@@ -44,7 +28,6 @@ namespace UnityEngine
             Engine.Resetting += () =>
             {
                 Application.systemLanguage = SystemLanguage.English;
-                Handheld.ResetCount();
                 AudioListener.volume = 1f;
                 AudioListener.pause = false;
             };
