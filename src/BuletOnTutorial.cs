@@ -28,11 +28,11 @@ public class BuletOnTutorial : Bulets
 	{
 		base.FixedUpdate();
 		// Passing the right edge counts as a miss for this bullet's type before it is deactivated.
-		if (base.transform.position.x > rightDestroyPos)
+		if (transform.position.x > rightDestroyPos)
 		{
 			EnergyVisualize.Instance.MissBulet((int)type);
 			HitReaction();
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 	}
 }

@@ -30,9 +30,9 @@ public class Minecart : StaticObstacle
 		IsReactionCheck();
 		// Booster spawn point is the right edge of the world-space render bounds, half an extent
 		// above the pivot. For example, pivot (5, 2) with extents (1, 0.8) gives (6, 2.4).
-		float x = base.transform.position.x + rend.bounds.extents.x;
-		float y = base.transform.position.y + rend.bounds.extents.y * 0.5f;
-		Vector3 pos = new Vector3(x, y, base.transform.position.z);
+		float x = transform.position.x + rend.bounds.extents.x;
+		float y = transform.position.y + rend.bounds.extents.y * 0.5f;
+		Vector3 pos = new Vector3(x, y, transform.position.z);
 		AudioController.PlaySound("Kystu");
 		BoosterInit(pos);
 	}

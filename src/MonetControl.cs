@@ -67,9 +67,9 @@ public class MonetControl : MonoBehaviour
 	{
 		if (_platformScript != null)
 		{
-			_platformScript.RemoveBooster(base.gameObject);
+			_platformScript.RemoveBooster(gameObject);
 		}
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	/// <summary>
@@ -80,8 +80,8 @@ public class MonetControl : MonoBehaviour
 	{
 		Instance = this;
 		disableCHeck = false;
-		initParent = base.transform.parent;
-		initLocalPos = base.transform.localPosition;
+		initParent = transform.parent;
+		initLocalPos = transform.localPosition;
 	}
 
 	/// <summary>
@@ -99,7 +99,7 @@ public class MonetControl : MonoBehaviour
 		// At most one list entry is removed, because of the else-if.
 		if (playGroundControl.MonetCntrl.Contains(this))
 		{
-			playGroundControl.ActiveMonet.Remove(base.gameObject);
+			playGroundControl.ActiveMonet.Remove(gameObject);
 			playGroundControl.MonetCntrl.Remove(this);
 		}
 		else if (playGroundControl.IsMoveMonetsControls.Contains(this))
@@ -110,9 +110,9 @@ public class MonetControl : MonoBehaviour
 
 	private void InitCondition()
 	{
-		base.transform.parent = initParent;
+		transform.parent = initParent;
 		initMoving = true;
-		moveTween = base.transform.DOLocalMove(initLocalPos, timeMoveToInitPos).OnComplete(delegate
+		moveTween = transform.DOLocalMove(initLocalPos, timeMoveToInitPos).OnComplete(delegate
 		{
 			initMoving = false;
 		});
@@ -126,7 +126,7 @@ public class MonetControl : MonoBehaviour
 
 	public void ChangeMoveTarget(Transform persTransf)
 	{
-		if (!(persTransf == null))
+		if (persTransf != null)
 		{
 			pers = persTransf;
 		}
@@ -143,8 +143,8 @@ public class MonetControl : MonoBehaviour
 			if (pers != null && !playGroundControl.IsPause())
 			{
 				// The target is one unit above the runner's pivot, and the coin keeps its own z.
-				Vector3 target = new Vector3(pers.position.x, pers.position.y + 1f, base.transform.position.z);
-				base.transform.position = Vector3.Lerp(base.transform.position, target, SpeedCalculate());
+				Vector3 target = new Vector3(pers.position.x, pers.position.y + 1f, transform.position.z);
+				transform.position = Vector3.Lerp(transform.position, target, SpeedCalculate());
 			}
 			Invoke("MoveToPers", Time.fixedDeltaTime);
 		}
@@ -161,7 +161,7 @@ public class MonetControl : MonoBehaviour
 		// closes in, and it is 1.8 times larger when the coin is left of the runner. For example,
 		// power 0.2 at distance 4 gives 0.05, or 0.09 when behind. At zero distance the float
 		// division gives infinity, which Lerp clamps to 1.
-		if (base.transform.position.x < pers.position.x)
+		if (transform.position.x < pers.position.x)
 		{
 			lerpFraction = _magnetPower / XDistanceToPers() * 1.8f;
 		}
@@ -174,7 +174,7 @@ public class MonetControl : MonoBehaviour
 
 	private float XDistanceToPers()
 	{
-		return Mathf.Abs(base.transform.position.x - pers.position.x);
+		return Mathf.Abs(transform.position.x - pers.position.x);
 	}
 
 	private void ResetInitMoving()

@@ -111,7 +111,7 @@ public class Obstacle : MonoBehaviour
 	private void EnergyEffect()
 	{
 		GameObject pooledObject = energyEffectsPool.GetPooledObject();
-		pooledObject.transform.position = base.transform.position;
+		pooledObject.transform.position = transform.position;
 		pooledObject.SetActive(true);
 		rewartEnergyEffect.Move(pooledObject, delegate
 		{
@@ -155,11 +155,11 @@ public class Obstacle : MonoBehaviour
 			thisDisactive = true;
 			if (FindType() == (int)Definition.Hanging)
 			{
-				base.transform.parent.gameObject.SetActive(false);
+				transform.parent.gameObject.SetActive(false);
 			}
 			else
 			{
-				base.gameObject.SetActive(false);
+				gameObject.SetActive(false);
 			}
 		}
 	}

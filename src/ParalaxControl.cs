@@ -111,6 +111,6 @@ public class ParalaxControl : MonoBehaviour
 
 	public void MoveY(float needPosY)
 	{
-		base.transform.Translate(Vector3.down * needPosY);
+		transform.Translate(Vector3.down * needPosY);
 	}
 }

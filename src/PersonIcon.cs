@@ -96,7 +96,7 @@ public class PersonIcon : MonoBehaviour
 
 	public void Move(Vector3 pos)
 	{
-		base.transform.position = pos;
+		transform.position = pos;
 	}
 
 	private void HideIcon()

@@ -84,10 +84,10 @@ public class SkinsManager : MonoBehaviour
 	{
 		if (Instance != null)
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 			return;
 		}
-		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+		DontDestroyOnLoad(gameObject);
 		Instance = this;
 	}
 	public void SkinsInitialize()
