@@ -46,13 +46,10 @@ public class LevelSelectCamera : MonoBehaviour {
                 break;
         }
     }
+    // Falls back to a Camera on this object when none is assigned.
+    private Camera TargetCamera => mainCamera != null ? mainCamera : GetComponent<Camera>();
     public Tween ScaleCamera(float value, float time) {
-        if(mainCamera != null) {
-            // Falls back to a Camera on this object when none is assigned.
-            scaleTween = mainCamera.DOOrthoSize(value*sizeParametr, time);
-        } else {
-            scaleTween = GetComponent<Camera>().DOOrthoSize(value*sizeParametr, time);
-        }
+        scaleTween = TargetCamera.DOOrthoSize(value*sizeParametr, time);
         return scaleTween;
     }
     public Tween MoveCameraOnX(float value, float time) {
@@ -81,7 +78,7 @@ public class LevelSelectCamera : MonoBehaviour {
     }
     public void SetState(Vector3 pos, float ortoSize) {
         transform.position = new Vector3(pos.x, pos.y, transform.position.z);
-        (mainCamera != null ? mainCamera : GetComponent<Camera>()).orthographicSize = ortoSize;
+        TargetCamera.orthographicSize = ortoSize;
     }
     /// <summary>
     /// Kills all running tweens before snapping back, so no tween later overwrites the reset
@@ -91,7 +88,7 @@ public class LevelSelectCamera : MonoBehaviour {
         foreach(Tween moveTween in moveTweens) {
             TweenController.TweenKill(moveTween);
         }
-        DOTween.Kill(mainCamera != null ? mainCamera : GetComponent<Camera>());
+        DOTween.Kill(TargetCamera);
         // 5 is the base orthographic size before the aspect factor, e.g. factor 1.2 gives 6.
         SetState(new Vector3(0,0,0), 5f*sizeParametr);
     }
