@@ -90,7 +90,11 @@ public class FinalBattleTutorialManager : MonoBehaviour
     }
     private void OnDestroy()
     {
-        // The pending narration steps, energy alarm and wave spawns must not run into the next scene.
+        KillPendingSteps();
+    }
+    // The pending narration steps, energy alarm and wave spawns must not run into the next scene.
+    private void KillPendingSteps()
+    {
         TweenController.TweenKill(delayTween);
         TweenController.TweenKill(delayedCallTween);
         DOTween.Kill(this);
@@ -370,9 +374,7 @@ public class FinalBattleTutorialManager : MonoBehaviour
         public void Skip()
     {
         AudioController.ReleaseStreams();
-        TweenController.TweenKill(delayTween);
-        TweenController.TweenKill(delayedCallTween);
-        DOTween.Kill(this);
+        KillPendingSteps();
         LevelManager.FinalBattleTutorialComplete();
         SceneLoader.Instance.SwitchToScene(Scenes.FinalBattle);
     }
